@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnalyticsUI : MonoBehaviour
+{
+    void Start ()
+    {
+        AnalyticsManager.I.OnMenuEnable(gameObject.name.ToString());
+    }
+}

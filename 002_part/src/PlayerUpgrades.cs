@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlayerUpgrades : MonoBehaviour
+{
+	void Start()
+    {
+	}
+
+    void Update()
+    {
+	}
+}

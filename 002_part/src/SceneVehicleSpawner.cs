@@ -1,0 +1,227 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Prime31;
+
+public class SceneVehicleSpawner : MonoBehaviour {	
+	
+	private static SceneVehicleSpawner _Instance;
+    public static SceneVehicleSpawner Instance
+    {
+        get {
+            //if the instance variable is null
+            if (_Instance == null)
+                //assign it with the game object that used this script
+                _Instance = FindObjectOfType<SceneVehicleSpawner>();                     
+            return _Instance;        
+        }
+    }
+
+	public enum GameType
+	{
+		freeRoamMode,
+		highwayMode,
+		arenaMode
+	}
+	
+	public enum DayType
+	{
+		day,
+		night
+	}
+	
+	public GameType _gameType;
+	
+	public DayType _dayType;
+	
+	public Transform startingPosition;
+	
+    internal GameObject[] playerCars;
+
+	internal GameObject[] otherCars;
+	
+	internal VehicleCamera carCamera;
+	
+	private GameObject playerCar;
+
+	private GameObject otherCar;
+	
+	public EVP.VehicleCameraController cameraObject;
+	
+	public MP_GameManager mp;
+
+	public bool multiplayerEnabled = true;
+
+	public bool spawnAtOffset;
+
+	void Awake () 
+	{
+		if(GameObject.Find("GameManagers") != null)
+		{
+			Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+		}	else {
+			Time.timeScale = 1;
+		}
+
+		playerCars = VehicleList.Instance.playerCars;
+		otherCars = VehicleList.Instance.multiplayerCars;
+	}
+
+	void Start  () 
+	{		
+		if(ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		{
+			multiplayerEnabled = false;
+		}
+
+		foreach(GameObject _level in ALRORIOSingleton<SimpleLevelManager>.I.levels)
+		{
+			if(_level.name.ToString() == ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString())
+			{
+				Debug.Log(_level.name);
+				startingPosition = _level.gameObject.transform.FindChild("Start/StartingPosition").transform;
+			}
+		}
+
+		carCamera = FindObjectOfType<VehicleCamera>();
+		
+		// Spawn player vehicle
+		Spawn(PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix()+"CarIndex"));
+
+	}
+
+	void Spawn (int carIndex) 
+	{
+		// MP2-MOD
+		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		{
+			string myUniqueParticipantId = ALRORIOSingleton<GPGSActions>.I.GetCurrentParticipantId();
+
+			List<GPGMultiplayerParticipant> allParticipants = GPGMultiplayer.getParticipants( false );
+
+			List<string> playerIdList = new List<string>();
+
+			int mySpawnID = 0;
+
+			int j = 0;
+
+			foreach( GPGMultiplayerParticipant participant in allParticipants )
+			{
+				playerIdList.Add(participant.participantId.ToString());
+				j++;
+			}
+
+			playerIdList.Sort();
+
+			int _sortedIteration = 0;
+
+			foreach(string _sortedUniqueId in playerIdList)
+			{
+				if(_sortedUniqueId.ToString() == myUniqueParticipantId.ToString())
+				{
+					mySpawnID = _sortedIteration;
+				}
+				_sortedIteration += 1;
+			}
+
+			if(mySpawnID == 0)
+			{
+				spawnAtOffset = false;
+			} else 
+			{
+				spawnAtOffset = true;
+			}
+		}
+
+		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		{
+			if(spawnAtOffset)
+			{
+				startingPosition.transform.position = new Vector3(
+					startingPosition.transform.position.x,
+					startingPosition.transform.position.y,
+					startingPosition.transform.position.z + 2.5f
+					);
+			}
+			else
+			{
+				startingPosition.transform.position = new Vector3(
+					startingPosition.transform.position.x,
+					startingPosition.transform.position.y,
+					startingPosition.transform.position.z - 2.5f
+					);
+			}
+		}
+
+		playerCar = (GameObject)Instantiate(playerCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
+
+		cameraObject.target = GameObject.FindGameObjectWithTag("CamTargetCOM").transform;
+		cameraObject.targetFixedPosition = GameObject.FindGameObjectWithTag("FPView").transform;
+			
+		if(GameObject.Find("GameManagers") != null)
+		{
+			ALRORIOSingleton<GameManager>.I.playerObject = playerCar;
+			ALRORIOSingleton<GameManager>.I.lastCheckpointSpawnPoint = startingPosition.transform;
+			
+			if(!ALRORIOSingleton<GameManager>.I.useGearbox)
+			{
+				ALRORIOSingleton<GearBoxUI>.I.gearboxButton.gameObject.SetActive(false);
+				ALRORIOSingleton<GearBoxUI>.I.gameObject.SetActive(false);
+				playerCar.GetComponent<EVP.VehicleStandardInput>().continuousForwardAndReverse = true;
+			}
+		}
+
+		if(multiplayerEnabled == true)
+		{
+			// MP2-MOD-CHANGE
+			int randomCarType = Random.Range(0,otherCars.Length * 9);
+			int carIndexOther = Mathf.FloorToInt(randomCarType/9);
+
+			// MP2-MOD-ADD
+			SpawnOtherCarByIndex(carIndexOther);
+		}
+
+		if(ALRORIOSingleton<GameManager>.I.syncStart == true)
+		{
+			ALRORIOSingleton<GameManager>.I.brakeOnStart = true;
+		}
+	}
+
+	// MP2-MOD-ADD
+	public void SpawnOtherCarByIndex(int carIndex)
+	{
+		StartCoroutine(SpawnOtherCarDelayed(carIndex));
+	}
+
+	IEnumerator SpawnOtherCarDelayed(int carIndex)
+	{
+		yield return new WaitForSeconds(0.05f);
+
+		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		{
+			if(spawnAtOffset)
+			{
+				startingPosition.transform.position = new Vector3(
+					startingPosition.transform.position.x,
+					startingPosition.transform.position.y,
+					startingPosition.transform.position.z - 5f
+					);
+			}
+			else
+			{
+				startingPosition.transform.position = new Vector3(
+					startingPosition.transform.position.x,
+					startingPosition.transform.position.y,
+					startingPosition.transform.position.z + 5f
+					);
+			}
+		}
+
+		// MP2-MOD-CHANGE
+		otherCar = (GameObject)Instantiate(otherCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
+		mp.otherPlayerCar = otherCar;
+		mp.opController = otherCar.GetComponent<s_Waypoints_MP>();
+
+		ALRORIOSingleton<GameManager>.I.opponentObject = otherCar;
+	}
+}
