@@ -3,6 +3,11 @@ using UnityEngine;
 
 [Serializable]
 public partial class TouchOrbit : MonoBehaviour {
+    public float distance, wheelSpeed, xSpeed, ySpeed, yMinLimit, yMaxLimit, minDistance, cameraSpeed, pinchSpeed;
+    public Transform target;
+    public float x, y;
+    public Touch touch;
+    public float curDist, lastDist;
     public TouchOrbit() {
         this.distance = 20f;
         this.wheelSpeed = 10f;

@@ -398,7 +398,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 			string currentLevel = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName");
 			string[] split = currentLevel.Split(' ');
 
-			string levelNum = split[1];
+			string levelNum = split[split.Length - 1];
 
 			string keyTimesLost = VehicleList.Instance.getPrefsPrefix() + "_level_" + levelNum + "_timesLost";
 			int timesLost = PlayerPrefs.GetInt(keyTimesLost);
@@ -629,6 +629,12 @@ public class GameManager : ALRORIOSingleton<GameManager>
 			playerObject.GetComponent<EVP.VehicleController>().brakeInput = 1;
 		}
 
+		// The level runs once both sides are ready
+		if(playerReady && opponentReady && !firedStartOnce) {
+			firedStartOnce = true;
+			inGame = true;
+		}
+
 		// Override MP: opponent end game
 		if(opponentFinished && !fireEndOnce) {
 			mpObject.GetComponent<MP_GameManager>().opponentEndLabel.SetActive(true);
@@ -644,7 +650,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 		string currentLevel = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName");
 		string[] split = currentLevel.Split(' ');
 
-		string levelNum = split[1];
+		string levelNum = split[split.Length - 1];
 
 		string keyTimesPlayed = VehicleList.Instance.getPrefsPrefix() + "_level_" + levelNum + "_timesPlayed";
 

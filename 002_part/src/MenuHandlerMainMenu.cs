@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms.GameCenter;
 using Prime31;
 
 public class MenuHandlerMainMenu : MonoBehaviour {

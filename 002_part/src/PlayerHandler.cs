@@ -109,6 +109,8 @@ public class PlayerHandler : MonoBehaviour {
 		maxSpeed = this.gameObject.GetComponent<EVP.VehicleController>().maxSpeedForward;
 
 		StartCoroutine (EnableBoostAudio());
+		StartCoroutine ("DelayedDisplay");
+		StartCoroutine ("CheckBattery");
 
 
 		if (ALRORIOSingleton<GameManager>.I.isRace || ALRORIOSingleton<GameManager>.I.isSpeedParking) {
@@ -142,6 +144,9 @@ public class PlayerHandler : MonoBehaviour {
 
 	void Update()
 	{
+		if (ALRORIOSingleton<GameManager>.I.inGame)
+			EnergyConsumption ();
+
 		// Nitro needs input, a running game and some boost left. Boost may dip below zero within a
 		// frame before it is clamped.
 		if (CrossPlatformInputManager.GetAxis("Nitro") > 0 && ALRORIOSingleton<GameManager>.I.inGame == true && currentBoost >0)
@@ -517,6 +522,13 @@ public class PlayerHandler : MonoBehaviour {
 				}
 			}
 		}
+		}
+
+		IEnumerator GameOver(bool won)
+		{
+			gameover = true;
+			ALRORIOSingleton<GameManager>.I.EndGame (won ? "Win" : "Fail");
+			yield break;
 		}
 
 		IEnumerator resetPlayerHit()

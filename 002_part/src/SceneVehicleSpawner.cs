@@ -21,7 +21,8 @@ public class SceneVehicleSpawner : MonoBehaviour {
 	{
 		freeRoamMode,
 		highwayMode,
-		arenaMode
+		arenaMode,
+		Arcade
 	}
 	
 	public enum DayType

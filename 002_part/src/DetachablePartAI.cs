@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DetachablePartAI : MonoBehaviour
+{
+	public float looseForce;
+	public float breakForce;
+}

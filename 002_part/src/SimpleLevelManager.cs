@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SimpleLevelManager : ALRORIOSingleton<SimpleLevelManager>
+{
+	public GameObject[] levels;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VehicleDamageAI : MonoBehaviour
+{
+	public float minVelocity;
+}

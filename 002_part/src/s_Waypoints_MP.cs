@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class s_Waypoints_MP : MonoBehaviour
+{
+}
