@@ -47,6 +47,7 @@ public static class Program
 		{
 			case "load":
 				Application.LoadLevel(words[1]);
+				Player.Frame();
 				result = "loading " + words[1];
 				break;
 			case "send":

@@ -68,7 +68,7 @@ public static class Scenes
 		Add<Image>(go);
 		Add<Button>(go);
 		if (text != null) Label("Text", go.transform).text = text;
-		return Add<T>(go);
+		return (T)(go.GetComponent(typeof(T)) ?? Add<T>(go));
 	}
 
 	static VehicleList Vehicles(Transform prefabs)
@@ -242,7 +242,7 @@ public static class Scenes
 				var ui = Add<AchievementUI>(item);
 				ui.selectedAchievement = kind;
 				ui.achievementIndex = i;
-				var bg = Add<Image>(Obj("Background", item.transform));
+				var bg = Add<Image>(Obj("Badge", item.transform));
 				bg.sprite = Blank("Locked");
 				Add<AchievementUnlockedBG>(bg.gameObject).onSprite = Blank("Unlocked");
 			}
@@ -415,7 +415,7 @@ public static class Scenes
 		var level = Obj(name, parent);
 		Obj("StartingPosition", Obj("Start", level.transform).transform).transform.position = new Vector3(10 * index, 0, 0);
 		var time = Add<LevelTime>(level);
-		time.isEnabled = true;
+		time.isEnabled = name != "FreeDrive";
 		time.timeToComplete = 60 - 20 * index;
 		Add<LevelScore>(level).leaderboardID = "best_combo";
 		var checkpoints = Add<CheckpointManager>(level);
