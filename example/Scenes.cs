@@ -105,6 +105,7 @@ public static class Scenes
 		Add<EVP.VehicleDamage>(car);
 		Add<EVP.VehicleStandardInput>(car);
 		Add<RCCCarControllerV2>(car);
+		Add<AudioSource>(car).clip = Clip("Engine", 2);
 		var health = Add<PlayerHealth>(car);
 		health.currentHealth = 3;
 		health.damagePerHit = 1;
@@ -114,6 +115,7 @@ public static class Scenes
 		Obj("CamTargetCOM", car.transform, "CamTargetCOM");
 		Obj("FPView", car.transform, "FPView");
 		Add<SetCOM>(car).COM = Obj("COM", car.transform).transform;
+		car.transform.Find("COM").localPosition = new Vector3(0, -0.5f, 0.2f);
 		Add<ProjectorRotation>(Obj("Projector", car.transform));
 		Add<MinimapBlob>(Obj("MinimapBlob", car.transform));
 		for (int i = 0; i < 4; i++) Add<WheelCollider>(Obj("Wheel " + i, car.transform));
@@ -140,7 +142,7 @@ public static class Scenes
 		var car = Obj("Opponent", parent, "OtherPlayer");
 		Add<Rigidbody>(car);
 		Add<s_Waypoints_MP>(car);
-		Add<Collider>(Obj("Chasis", car.transform, "Chasis")).gameObject.layer = LayerMask.NameToLayer("OtherPlayer");
+		Add<Collider>(Obj("OpponentChasis", car.transform, "Chasis")).gameObject.layer = LayerMask.NameToLayer("OtherPlayer");
 		return car;
 	}
 
@@ -150,7 +152,7 @@ public static class Scenes
 		Add<Rigidbody>(car);
 		Add<SAICSmartAICar>(car);
 		Add<VehicleDamageAI>(car);
-		var chasis = Obj("Chasis", car.transform, "Chasis");
+		var chasis = Obj("AIChasis", car.transform, "Chasis");
 		chasis.layer = LayerMask.NameToLayer("OtherPlayer");
 		Add<Collider>(chasis);
 		for (int i = 0; i < 4; i++) Add<WheelCollider>(Obj("Wheel " + i, car.transform));
@@ -378,6 +380,7 @@ public static class Scenes
 		Add<Camera>(cameraObject);
 		Add<VehicleCamera>(cameraObject);
 		var spawner = Add<SceneVehicleSpawner>(Obj("Spawner", null));
+		spawner.transform.position = new Vector3(0, 0, -5);
 		spawner.cameraObject = Add<EVP.VehicleCameraController>(cameraObject);
 		var mp = Obj("MP", null);
 		gm.mpObject = mp;
@@ -464,7 +467,7 @@ public static class Scenes
 		menu.totalEnergyBar = Bar("EnergyBar", hud.transform);
 		menu.totalHPBar = Bar("HPBar", hud.transform);
 		menu.overSpeedBar = Add<Animator>(Obj("OverSpeedBar", hud.transform));
-		Label("Coins", menu.overSpeedBar.transform);
+		Label("OverSpeedCoins", menu.overSpeedBar.transform);
 		menu.lostPointsLabel = Obj("LostPoints", hud.transform, active: false);
 		Label("Text", menu.lostPointsLabel.transform);
 		gm.raceInfoStaticLabel = Obj("RaceInfo", hud.transform);
@@ -498,7 +501,7 @@ public static class Scenes
 		combo.maxDamageLabel = Obj("MaxDamage", hud.transform);
 		Add<Image>(combo.maxDamageLabel);
 		Label("Amount", combo.maxDamageLabel.transform);
-		var slomo = Add<SloMoCamUI>(Obj("SloMo", hud.transform));
+		var slomo = Add<SloMoCamUI>(Obj("SloMo", hud.transform, active: false));
 		slomo.bgImg = Obj("Background", slomo.transform);
 		slomo.textLabel = Obj("Text", slomo.transform);
 		combo.crashSloMoCam = slomo.gameObject;
@@ -512,6 +515,7 @@ public static class Scenes
 		var world = Obj("World", null);
 		AICar("AICar", world.transform);
 		TrafficCar("TrafficCar", world.transform, 30);
+		TrafficCar("TrafficCar2", world.transform, 40);
 		var oil = Add<Oil>(Obj("Oil", world.transform));
 		Add<Collider>(oil.gameObject).isTrigger = true;
 

@@ -94,6 +94,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) Player.Serialize(c);
 			Attach(c);
 			if (activeInHierarchy && !Player.loading) Player.Wake(c);
 			return c;
@@ -399,6 +400,19 @@ namespace UnityEngine
 			Stop(r => r.owner.destroyed);
 			invokes.RemoveAll(i => i.owner.destroyed);
 			go.transform.Detach();
+		}
+
+		/// <summary>As the editor's serializer does, public arrays, lists and strings of a script start empty, not null.</summary>
+		internal static void Serialize(Component c)
+		{
+			for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (f.GetValue(c) != null || f.IsInitOnly) continue;
+					if (f.FieldType == typeof(string)) f.SetValue(c, "");
+					else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+				}
 		}
 
 		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
