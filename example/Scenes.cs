@@ -456,7 +456,7 @@ public static class Scenes
 		menu.soundsONSprite = Blank("SoundOn");
 		menu.soundsOFFSprite = Blank("SoundOff");
 		menu.batterySFX = Clip("Battery", 1);
-		menu.coinsSFX = Clip("Coins", 1);
+		menu.coinsSFX = Clip("CoinSound", 1);
 		menu.lowBatterySFX = Clip("LowBattery", 3);
 		menu.crashSFX = Clip("Crash", 1);
 		menu.blastSFX = Clip("Blast", 2);
@@ -513,7 +513,7 @@ public static class Scenes
 	static void World(Transform prefabs, Transform camera)
 	{
 		var world = Obj("World", null);
-		AICar("AICar", world.transform);
+		AICar("AICar", null);
 		TrafficCar("TrafficCar", world.transform, 30);
 		TrafficCar("TrafficCar2", world.transform, 40);
 		var oil = Add<Oil>(Obj("Oil", world.transform));

@@ -26,11 +26,18 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collision(GameObject other, Vector3 relativeVelocity) { gameObject = other; this.relativeVelocity = relativeVelocity; }
+		/// <summary>As in Unity, gameObject is the other collider's body owner when it has a Rigidbody.</summary>
+		public Collision(GameObject other, Vector3 relativeVelocity)
+		{
+			collider = other.GetComponent<Collider>();
+			var body = other.GetComponentInParent<Rigidbody>();
+			gameObject = body != null ? body.gameObject : other;
+			this.relativeVelocity = relativeVelocity;
+		}
 		public GameObject gameObject { get; private set; }
 		public Vector3 relativeVelocity { get; private set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
+		public Collider collider { get; private set; }
 	}
 
 	public struct WheelFrictionCurve { public float stiffness; }

@@ -512,11 +512,14 @@ namespace UnityEngine
 			if (body != null && body.gameObject != go) Send(body.gameObject, message, argument, true, SendMessageOptions.DontRequireReceiver);
 		}
 
-		/// <summary>A collider of a enters the trigger of b (or touches it): both sides are told.</summary>
-		public static void Trigger(GameObject a, GameObject b, string message = "OnTriggerEnter")
+		/// <summary>A collider of a enters the trigger of b and stays a physics step: both sides are told.</summary>
+		public static void Trigger(GameObject a, GameObject b)
 		{
-			Deliver(a, message, b.GetComponent<Collider>());
-			Deliver(b, message, a.GetComponent<Collider>());
+			foreach (var message in new[] { "OnTriggerEnter", "OnTriggerStay" })
+			{
+				Deliver(a, message, b.GetComponent<Collider>());
+				Deliver(b, message, a.GetComponent<Collider>());
+			}
 		}
 
 		public static void Hit(GameObject a, GameObject b, float speed)

@@ -4,9 +4,6 @@ using Xunit;
 
 public class LevelTests : Play
 {
-	static GameManager Game { get { return Get<GameManager>("GameManagers"); } }
-	static GameObject Car { get { return GameObject.FindGameObjectWithTag("Player"); } }
-
 	[Fact]
 	public void B1_LevelStartSpawnsTheChosenCarInTheSavedLevel()
 	{

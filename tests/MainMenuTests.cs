@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -344,17 +343,9 @@ public class MainMenuTests : Play
 	[Fact]
 	public void A13_AnalyticsReportsEachMenuThatOpens()
 	{
-		var log = new StringWriter();
-		var console = System.Console.Out;
-		System.Console.SetOut(log);
-		try
-		{
-			Load("MainMenu");
-			Do("send MenuHandler EnableMenu Options");
-		}
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Menu opened: Entrance", log.ToString());
-		Assert.Contains("Menu opened: Options", log.ToString());
+		string log = Log(() => { Load("MainMenu"); Do("send MenuHandler EnableMenu Options"); });
+		Assert.Contains("Menu opened: Entrance", log);
+		Assert.Contains("Menu opened: Options", log);
 	}
 
 	[Fact]

@@ -109,8 +109,6 @@ public class PlayerHandler : MonoBehaviour {
 		maxSpeed = this.gameObject.GetComponent<EVP.VehicleController>().maxSpeedForward;
 
 		StartCoroutine (EnableBoostAudio());
-		StartCoroutine ("DelayedDisplay");
-		StartCoroutine ("CheckBattery");
 
 
 		if (ALRORIOSingleton<GameManager>.I.isRace || ALRORIOSingleton<GameManager>.I.isSpeedParking) {
@@ -133,6 +131,9 @@ public class PlayerHandler : MonoBehaviour {
 
 		Light[] lights = GetComponentsInChildren < Light > ();
 		foreach (Light l in lights) l.flare = null;
+
+		StartCoroutine ("DelayedDisplay");
+		StartCoroutine ("CheckBattery");
 	}
 
 	IEnumerator EnableBoostAudio()
