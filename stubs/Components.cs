@@ -75,7 +75,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, spatialBlend;
-		public bool loop;
 		double endsAt = -1;
 		public bool isPlaying { get { return clip != null && Time.now < endsAt; } }
 		public void Play()
@@ -83,7 +82,6 @@ namespace UnityEngine
 			if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			endsAt = clip == null ? -1 : Time.now + clip.length;
 		}
-		public void Stop() { endsAt = -1; }
 	}
 
 	public sealed class Flare : Object { }

@@ -46,7 +46,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 		/// <summary>All saved keys and values, for the host's prefs command.</summary>
 		public static IEnumerable<KeyValuePair<string, object>> All() { return values.ToList(); }
 	}
@@ -140,7 +139,5 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() { return new Scene(); }
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
-		public static void LoadScene(int index) { Application.LoadLevel(index); }
 	}
 }

@@ -137,7 +137,6 @@ namespace UnityEngine
 			return Player.ActiveObjects().FirstOrDefault(g => g.name == name);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return Player.ActiveObjects().FirstOrDefault(g => g.tag == tag); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.ActiveObjects().Where(g => g.tag == tag).ToArray(); }
 	}
 
@@ -215,17 +214,12 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Player.Stop(c => c.owner == this && c.method == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Player.Stop(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Player.Stop(c => c == routine); }
-		public void StopAllCoroutines() { Player.Stop(c => c.owner == this); }
 
 		public void Invoke(string methodName, float time) { Player.invokes.Add(new Player.Invocation { owner = this, method = methodName, at = Time.now + time }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Player.invokes.Add(new Player.Invocation { owner = this, method = methodName, at = Time.now + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { Player.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>The player loop: what the Unity player does each frame, driven by the host.</summary>

@@ -16,6 +16,7 @@ public class LevelTests : Play
 		Assert.Equal("Sports(Clone)", Car.name);
 		Assert.Equal(new Vector3(10, 0, 0), Car.transform.position);
 		Assert.Same(Car, Game.playerObject);
+		Assert.Same(Car.transform.Find("CamTargetCOM"), Get<EVP.VehicleCameraController>("Main Camera").target);
 		Assert.False(Shown("CoinsPanel"));
 		Assert.Equal(40, TimeManager.I.timeToComplete);
 		Assert.Equal(77, Get<LevelScore>("Level 2").bestScore);
