@@ -261,8 +261,9 @@ public class LevelTests : Play
 	{
 		Level("FreeDrive", "FreeDrive");
 		Ready();
+		Wait(61.5f);
 		Do("send GameManagers EndGame Fail");
-		Assert.StartsWith("GAME FINISHED", Label("GameOverInfo"));
+		Assert.Equal("GAME FINISHED\n\nTime played: 01:02", Label("GameOverInfo"));
 		Assert.Equal(1, Int("_level_FreeDrive_timesLost"));
 		NoErrors();
 	}

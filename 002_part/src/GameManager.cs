@@ -619,7 +619,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	
 	private void Update()
 	{
-		if(sendScoreAtFail) {
+		if(sendScoreAtFail || isFreeDrive) {
 			playerTime = ALRORIOSingleton<TimeManager>.I.getTimePassed();
 		}
 
