@@ -30,9 +30,16 @@ public static class Program
 		}
 	}
 
+	static string platform = "";
+
+	/// <summary>Prints the errors logged and what the scripts asked of the platform since the last command.</summary>
 	static void Report(int from)
 	{
 		if (Debug.errors.Count > from) Console.WriteLine("! " + (Debug.errors.Count - from) + " errors logged");
+		string now = "quality " + QualitySettings.GetQualityLevel() + (Application.openedURL != null ? ", opened " + Application.openedURL : "")
+			+ (Application.quitRequested ? ", quit requested" : "");
+		if (now != platform) Console.WriteLine("platform: " + now);
+		platform = now;
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
