@@ -307,11 +307,11 @@ namespace UnityEngine
 		/// <summary>Every object in the scene, inactive ones too, as the editor's hierarchy lists them.</summary>
 		public static IEnumerable<GameObject> AllObjects()
 		{
-			return roots.ToList().SelectMany(t => t.Tree(true)).Select(t => t.gameObject);
+			return roots.ToList().SelectMany(t => t.Below(true)).Select(t => t.gameObject);
 		}
 		internal static IEnumerable<GameObject> ActiveObjects()
 		{
-			return roots.ToList().SelectMany(t => t.Tree(false)).Select(t => t.gameObject);
+			return roots.Where(t => t.gameObject.activeInHierarchy).ToList().SelectMany(t => t.Below(false)).Select(t => t.gameObject);
 		}
 		internal static IEnumerable<MonoBehaviour> Behaviours()
 		{
@@ -386,7 +386,7 @@ namespace UnityEngine
 				return;
 			}
 			if (go.activeInHierarchy) Deactivate(go);
-			foreach (var t in go.transform.Tree(true).ToList())
+			foreach (var t in go.transform.Below(true).ToList())
 			{
 				t.gameObject.destroyed = true;
 				foreach (var c in t.gameObject.components) c.destroyed = true;

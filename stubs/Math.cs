@@ -147,14 +147,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-		internal IEnumerable<Transform> Tree(bool includeInactive)
-		{
-			if (!includeInactive && !gameObject.activeInHierarchy) yield break;
-			yield return this;
-			foreach (var child in children.ToList())
-				foreach (var t in child.Tree(includeInactive)) yield return t;
-		}
-
 		/// <summary>
 		/// This transform and the children that are active below it. The scripts read the Text of a
 		/// label they have just hidden, so whether this object itself is active is not asked.
