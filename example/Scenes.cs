@@ -75,7 +75,7 @@ public static class Scenes
 	{
 		var list = Add<VehicleList>(Obj("VehicleList", null));
 		list.prefsPrefix = "";
-		list.playerCars = new[] { "Sedan", "Pickup", "Sports" }.Select(n => PlayerCar(n, prefabs)).ToArray();
+		list.playerCars = new[] { "Sedan", "Pickup", "Sports" }.Select((n, i) => PlayerCar(n, prefabs, 30 + 5 * i, 3000 + 500 * i)).ToArray();
 		list.multiplayerCars = new[] { Opponent(prefabs) };
 		list.dummyCars = new[] { "Sedan", "Pickup", "Sports" }.Select(n => Obj(n, prefabs, "DummyCar")).ToArray();
 		return list;
@@ -96,12 +96,15 @@ public static class Scenes
 
 	// ---------------------------------------------------------------- cars
 
-	static GameObject PlayerCar(string name, Transform parent)
+	/// <summary>A player car prefab with its own top speed and drive force, the upgrade room's starting values.</summary>
+	static GameObject PlayerCar(string name, Transform parent, float topSpeed, float driveForce)
 	{
 		var car = Obj(name, parent, "Player");
 		car.layer = LayerMask.NameToLayer("ThePlayer");
 		Add<Rigidbody>(car);
-		Add<EVP.VehicleController>(car);
+		var controller = Add<EVP.VehicleController>(car);
+		controller.maxSpeedForward = topSpeed;
+		controller.maxDriveForce = driveForce;
 		Add<EVP.VehicleDamage>(car);
 		Add<EVP.VehicleStandardInput>(car);
 		Add<RCCCarControllerV2>(car);
@@ -543,8 +546,10 @@ public static class Scenes
 		road.player = camera;
 		road.road = Enumerable.Range(0, 3).Select(i => { var t = Obj("Road " + i, road.transform).transform; t.position = new Vector3(0, 0, 80 * i); return t; }).ToArray();
 
-		Add<TurnTrigger>(Obj("TurnLeft", world.transform)).turnDirection = TurnTrigger.TurnDirections.Left;
-		Add<WrongDirectionTrigger>(Obj("WrongWay", world.transform));
+		var turn = Add<TurnTrigger>(Obj("TurnLeft", world.transform));
+		turn.turnDirection = TurnTrigger.TurnDirections.Left;
+		Add<Collider>(turn.gameObject).isTrigger = true;
+		Add<Collider>(Add<WrongDirectionTrigger>(Obj("WrongWay", world.transform)).gameObject).isTrigger = true;
 		var ambient = Add<SFXAmbient>(Obj("Ambient", world.transform));
 		ambient.wolf = Sound("Wolf", ambient.transform, 3);
 		ambient.owl = Sound("Owl", ambient.transform, 3);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -172,6 +173,7 @@ public class CarTests : Play
 			damage.looseForce = 3;
 		});
 		Assert.Equal(40, Controller.maxSpeedForward);
+		Assert.Equal(3500, Controller.maxDriveForce);
 		var part = Car.GetComponentInChildren<DetachablePart>();
 		Assert.Equal(7, part.breakForce);
 		Assert.Equal(3, part.looseForce);
@@ -247,7 +249,6 @@ public class CarTests : Play
 	{
 		Level("FreeDrive", "FreeDrive");
 		var repair = Obj("Repair");
-		Assert.Contains(repair.transform.position.z, new[] { 50f, 100f, 150f });
 		Do("send PowerUps RepairPowerUp Repair");
 		Assert.Equal("Repairing...", Label("PowerUpLabel"));
 		Assert.False(repair.activeSelf);
@@ -255,7 +256,9 @@ public class CarTests : Play
 		Assert.False(Shown("PowerUpLabel"));
 		Wait(4);
 		Assert.True(repair.activeSelf);
-		Assert.Contains(repair.transform.position.z, new[] { 50f, 100f, 150f });
+		var points = new System.Collections.Generic.HashSet<float>();
+		for (int i = 0; i < 60; i++) { Do("send PowerUps RepairPowerUp Repair"); points.Add(repair.transform.position.z); }
+		Assert.Equal(new[] { 50f, 100f, 150f, 200f }, points.OrderBy(z => z));
 		Driver.currentBoost = 20;
 		Do("send PowerUps BoostPowerUp Boost");
 		Assert.Equal("Boost Added...", Label("PowerUpLabel"));
@@ -285,7 +288,11 @@ public class CarTests : Play
 		Wait(5);
 		Assert.InRange(traffic.maximumSpeed, 40, 60);
 		Do("trigger TrafficCar TrafficCar2");
-		Assert.Equal(45, traffic.transform.position.z);
+		Assert.Equal(60, traffic.transform.position.z);
+		Assert.Equal(40, Obj("TrafficCar2").transform.position.z);
+		Do("trigger TrafficCar TrafficCar2");
+		Assert.Equal(60, traffic.transform.position.z);
+		Assert.Equal(40, Obj("TrafficCar2").transform.position.z);
 	}
 
 	[Fact]
@@ -368,6 +375,9 @@ public class CarTests : Play
 		Do("axis Horizontal 1");
 		Assert.Contains("Incorrect turn: Right", Log(() => Do("trigger Chasis TurnLeft")));
 		Assert.Contains("Wrong Direction!!!", Log(() => Do("trigger Chasis WrongWay")));
+		Do("trigger TrafficCar TurnLeft");
+		Do("trigger TrafficCar WrongWay");
+		NoErrors();
 	}
 
 	class Unit : ALRORIOList<Unit> { }

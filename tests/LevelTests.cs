@@ -192,8 +192,10 @@ public class LevelTests : Play
 	public void B6_LeaderboardsAndCountsPerMode()
 	{
 		Level("Level 2", "GameScene");
+		Ready();
+		Wait(2);
 		Do("send GameManagers EndGame Win");
-		Assert.True(PlayerPrefs.HasKey("_level_2_bestTime"));
+		Assert.InRange(PlayerPrefs.GetFloat("_level_2_bestTime"), 2.1f, 2.3f);
 		Level("Level 2", "GameScene", () => Game.overrideMultiplayer = false);
 		Do("send GameManagers EndGame Win");
 		Assert.Equal(1, Int("_level_2_timesWon"));
@@ -201,7 +203,7 @@ public class LevelTests : Play
 		Do("send GameManagers EndGame Win");
 		Assert.Equal(1, Int("_timesWonArena"));
 		Prime31.PlayGameServices.authenticate();
-		Assert.Equal(1, Leaderboard("level_2"));
+		Assert.InRange(Leaderboard("level_2"), 210, 230);
 		Assert.Equal(1, Leaderboard("best_combo"));
 		NoErrors();
 	}
@@ -278,8 +280,10 @@ public class LevelTests : Play
 		Assert.True(Shown("OptionsMenu"));
 		Assert.False(sound.enabled);
 		Assert.True(Get<AudioSource>("Soundtrack").enabled);
+		Assert.False(Shown("GameplayCanvas"));
 		Do("send Canvas OptionsMenu");
 		Assert.False(Shown("OptionsMenu"));
+		Assert.True(Shown("GameplayCanvas"));
 		Assert.True(sound.enabled);
 		Do("send Canvas FreezeGame");
 		Assert.Equal(0, Time.timeScale);

@@ -225,6 +225,7 @@ public class MainMenuTests : Play
 		Wait(1.1f);
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Assert.True(Shown("Level 3"));
+		Assert.Equal("Level 3", PlayerPrefs.GetString("SceneIndex"));
 
 		Do("load MainMenu");
 		Do("send MenuHandler LoadFreeDrive");

@@ -95,12 +95,12 @@ public class DamageManager : MonoBehaviour
     }
     void ApplyUpgradeValues()
     {
-        // Every key has the getPrefsPrefix() prefix and the selected car index. A missing key
-        // reads as 0, which sets top speed and drive force to 0.
+        // Every key has the getPrefsPrefix() prefix and the selected car index. A car nothing was
+        // saved for keeps its own values.
         int carIndex = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "CarIndex");
-        float driveFwdVelocity = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "SpeedValue_" + carIndex.ToString());
-        float driveForce = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "ForceValue_" + carIndex.ToString());
-        float newBreakForce = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "ResistValue_" + carIndex.ToString());
+        float driveFwdVelocity = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "SpeedValue_" + carIndex.ToString(), this.gameObject.GetComponent<EVP.VehicleController>().maxSpeedForward);
+        float driveForce = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "ForceValue_" + carIndex.ToString(), this.gameObject.GetComponent<EVP.VehicleController>().maxDriveForce);
+        float newBreakForce = PlayerPrefs.GetFloat(VehicleList.Instance.getPrefsPrefix() + "ResistValue_" + carIndex.ToString(), this.breakForce);
 
 
         this.gameObject.GetComponent<EVP.VehicleController>().maxSpeedForward = driveFwdVelocity;

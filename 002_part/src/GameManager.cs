@@ -619,9 +619,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	
 	private void Update()
 	{
-		if(sendScoreAtFail || isFreeDrive) {
-			playerTime = ALRORIOSingleton<TimeManager>.I.getTimePassed();
-		}
+		playerTime = ALRORIOSingleton<TimeManager>.I.getTimePassed();
 
 
 		// No more brake on start (one way)

@@ -98,6 +98,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
         if (activeMenu == null)
         {
             optionsMenu.SetActive(false);
+            gameplayCanvas.SetActive(true);
             return;
         }
 

@@ -409,7 +409,7 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 
         string levelString = "Level " + currentLevel.ToString();
 
-        SetLevelStringName(levelString);
+        SelectScene(levelString);
 
         StartCoroutine(showAdDelayed());
         StartCoroutine(startSceneDelayed("GameScene"));

@@ -37,7 +37,7 @@ public class PowerUpManager : MonoBehaviour
 
 
             // Each pickup picks its point independently, so two pickups can share a point.
-            int rPos = Random.Range(0, this.spawnPosition.Length - 1);
+            int rPos = Random.Range(0, this.spawnPosition.Length);
             p.transform.position = this.spawnPosition[rPos].transform.position;
 
         }
@@ -57,7 +57,7 @@ public class PowerUpManager : MonoBehaviour
     {
 
         // Moved while still hidden, so the pickup never reappears at the spot where it was taken.
-        int pIndex = Random.Range(0, this.spawnPosition.Length - 1);
+        int pIndex = Random.Range(0, this.spawnPosition.Length);
         g.transform.position = this.spawnPosition[pIndex].transform.position;
 
 
