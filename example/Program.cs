@@ -112,10 +112,12 @@ public static class Program
 	/// <summary>An object by name, or by path from a root: active ones first, then inactive ones.</summary>
 	public static GameObject Object(string name)
 	{
-		var found = GameObject.Find(name) ?? Player.AllObjects().FirstOrDefault(g => g.name == name);
+		var found = GameObject.Find(name) ?? Player.AllObjects().FirstOrDefault(g => g.name == name || Path(g.transform) == name);
 		if (found == null) throw new ArgumentException("no object " + name);
 		return found;
 	}
+
+	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
 	static string Send(GameObject target, string method, string argument)
 	{

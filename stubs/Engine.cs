@@ -498,11 +498,11 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
-		/// <summary>Delivers a physics message to an object and to the owner of its Rigidbody.</summary>
+		/// <summary>Delivers a physics message to an object and to the owner its Rigidbody had at contact (a part the message breaks off still reports to its car).</summary>
 		public static void Deliver(GameObject go, string message, object argument)
 		{
-			Send(go, message, argument, true, SendMessageOptions.DontRequireReceiver);
 			var body = go.GetComponentInParent<Rigidbody>();
+			Send(go, message, argument, true, SendMessageOptions.DontRequireReceiver);
 			if (body != null && body.gameObject != go) Send(body.gameObject, message, argument, true, SendMessageOptions.DontRequireReceiver);
 		}
 
