@@ -20,6 +20,9 @@ public static class Scenes
 		Player.RegisterScene("GameSceneSP_Speed", () => Level(Levels, speedParking: true));
 		Player.RegisterScene("GameScene", () => Level(Levels, coinsAndRings: true));
 		Player.RegisterScene("FreeDrive", () => Level(new[] { "FreeDrive" }, freeDrive: true));
+		Player.RegisterScene("GameSceneCrash", () => Level(Levels, crash: true));
+		Player.RegisterScene("GameSceneTimeTrial", () => Level(Levels, timeTrial: true));
+		Player.RegisterScene("GameSceneArena", () => Level(Levels, arena: true));
 		var resources = Obj("Resources", null, active: false);
 		Object.DontDestroyOnLoad(resources);
 		var points = Obj("Taken Points", resources.transform);
@@ -124,6 +127,7 @@ public static class Scenes
 		for (int i = 0; i < 4; i++) Add<WheelCollider>(Obj("Wheel " + i, car.transform));
 		Add<Light>(Obj("Head Light", car.transform)).flare = new Flare();
 		var damage = Add<DamageManager>(car);
+		damage.overrideDamageValues = true;
 		damage.parts = Parts<DetachablePart>(car.transform);
 		damage.smokeParticle = Obj("Smoke", car.transform);
 		damage.impactParticle = Obj("Impact", car.transform);
@@ -135,9 +139,16 @@ public static class Scenes
 		return car;
 	}
 
-	static GameObject[] Parts<T>(Transform car) where T : Component
+	static GameObject[] Parts<T>(Transform car) where T : DetachablePart
 	{
-		return Enumerable.Range(1, 8).Select(i => Add<T>(Obj("Part " + i, car)).gameObject).ToArray();
+		return Enumerable.Range(1, 8).Select(i =>
+		{
+			var part = Add<T>(Obj("Part" + i, car));
+			Add<Collider>(part.gameObject);
+			part.looseForce = 5;
+			part.breakForce = 20;
+			return part.gameObject;
+		}).ToArray();
 	}
 
 	static GameObject Opponent(Transform parent)
@@ -255,7 +266,7 @@ public static class Scenes
 		var top = Obj("CustomLeaderboard", root, active: false);
 		menu.customLeaderboard = top;
 		var topData = Add<TopPlayerData>(top);
-		topData.leaderboardID = "crash_combo";
+		topData.leaderboardID = "best_combo";
 		topData.topScoreLabel = Label("TopScore", top.transform);
 		topData.challengeLabel = Label("Challenge", top.transform, false);
 
@@ -343,7 +354,8 @@ public static class Scenes
 
 	// ---------------------------------------------------------------- levels
 
-	static void Level(string[] levelNames, bool speedParking = false, bool coinsAndRings = false, bool freeDrive = false)
+	static void Level(string[] levelNames, bool speedParking = false, bool coinsAndRings = false, bool freeDrive = false,
+		bool crash = false, bool timeTrial = false, bool arena = false)
 	{
 		var prefabs = Obj("Prefabs", null, active: false).transform;
 		Vehicles(prefabs);
@@ -357,6 +369,11 @@ public static class Scenes
 		gm.isFreeDrive = freeDrive;
 		gm.collectCoinsForWin = coinsAndRings;
 		gm.passRingsForWin = coinsAndRings;
+		gm.isCrashMode = crash;
+		gm.sendScoreAtFail = timeTrial;
+		gm.useExplosions = timeTrial;
+		gm.isArenaMode = arena;
+		gm.isArenaEndless = arena;
 		gm.coinObjectString = "Coin";
 		gm.energyObjectString = "Battery";
 		gm.ringObjectString = "Ring";
@@ -373,7 +390,7 @@ public static class Scenes
 		Add<SpeedParkingManager>(sim.gameObject);
 		Add<ArenaEndlessManager>(sim.gameObject);
 		var combo = Add<ComboManager>(sim.gameObject);
-		combo.enabled = false;
+		combo.enabled = crash;
 		combo.timeStepMax = 2;
 
 		var levels = Add<SimpleLevelManager>(Obj("Levels", null));
@@ -414,6 +431,11 @@ public static class Scenes
 		Add<Collider>(Obj("WaypointCar", null, "WaypointCar"));
 		Soundtrack();
 		if (freeDrive) World(prefabs, cameraObject.transform);
+		if (arena)
+		{
+			AICar("AICar", null).transform.position = new Vector3(-5, 0, 20);
+			AICar("AICar2", null).transform.position = new Vector3(5, 0, 20);
+		}
 	}
 
 	static GameObject LevelObject(string name, int index, Transform parent)

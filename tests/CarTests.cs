@@ -147,7 +147,7 @@ public class CarTests : Play
 	[Fact]
 	public void C4_WaypointCarsCostTimeAndExplosionsEndTheLevel()
 	{
-		Level("Level 1", "GameSceneSP_Speed", () => { Game.sendScoreAtFail = true; Game.useExplosions = true; });
+		Level("Level 1", "GameSceneTimeTrial");
 		Ready();
 		Do("hit Chasis WaypointCar 1");
 		Assert.Equal(55, TimeManager.I.timeToComplete);
@@ -161,43 +161,42 @@ public class CarTests : Play
 	}
 
 	[Fact]
-	public void C5_DamageAppliesUpgradesOverridesAndSmoke()
+	public void C5_SavedUpgradesApplyAndHardHitsBreakPartsOffOnce()
 	{
 		PlayerPrefs.SetInt("CarIndex", 1);
 		PlayerPrefs.SetFloat("SpeedValue_1", 40);
 		PlayerPrefs.SetFloat("ResistValue_1", 7);
-		Level("Level 1", "GameSceneSP_Speed", () =>
-		{
-			var damage = VehicleList.Instance.playerCars[1].GetComponent<DamageManager>();
-			damage.overrideDamageValues = true;
-			damage.looseForce = 3;
-		});
+		Level();
 		Assert.Equal(40, Controller.maxSpeedForward);
 		Assert.Equal(3500, Controller.maxDriveForce);
-		var part = Car.GetComponentInChildren<DetachablePart>();
-		Assert.Equal(7, part.breakForce);
-		Assert.Equal(3, part.looseForce);
-		for (int i = 0; i < 4; i++) Do("send Pickup(Clone) DeductPart");
+		Do("hit Pickup(Clone)/Part1 Wall 26");
+		Assert.NotNull(Car.transform.Find("Part1"));
+		Do("hit Pickup(Clone)/Part1 Wall 27");
+		Assert.Null(Car.transform.Find("Part1"));
+		for (int i = 0; i < 4; i++) Do("hit Part1 Wall 30");
+		for (int i = 2; i <= 4; i++) Do("hit Pickup(Clone)/Part" + i + " Wall 30");
 		Assert.False(Car.transform.Find("Smoke").gameObject.activeSelf);
-		Do("send Pickup(Clone) DeductPart");
+		Do("hit Pickup(Clone)/Part5 Wall 30");
 		Assert.True(Shown("Smoke"));
+		NoErrors();
 	}
 
 	[Fact]
 	public void C5_AICarIsWreckedOnItsLastPartAndReported()
 	{
-		Level("FreeDrive", "FreeDrive");
+		Level("Level 1", "GameSceneArena");
 		Ready();
-		var bar = Get<Slider>("Slider");
+		var bar = Get<Slider>("AICar/HealthBar/Slider");
 		Assert.Equal(8, bar.value);
-		Do("send AICar DeductPart");
+		Do("hit Chasis AICar/Part1 30");
 		Assert.Equal(7, bar.value);
-		for (int i = 0; i < 6; i++) Do("send AICar DeductPart");
-		Assert.False(Get<DamageManager>("AICar").isDead);
-		Do("send AICar DeductPart");
+		for (int i = 2; i < 8; i++) Do("hit Chasis AICar/Part" + i + " 30");
+		Assert.False(Shown("AICar/Fire"));
+		Do("hit Chasis AICar/Part8 30");
 		Assert.True(Shown("AICar/Fire"));
 		Assert.False(Get<SAICSmartAICar>("AICar").canControl);
-		Assert.False(Shown("HealthBar"));
+		Assert.False(Shown("AICar/HealthBar"));
+		Assert.True(Shown("AICar2/HealthBar"));
 		Assert.Equal(1, Get<ArenaEndlessManager>("SimulatorManager").deadOpponentCount);
 		Wait(9.8f);
 		Assert.True(Shown("AICar"));
@@ -207,7 +206,7 @@ public class CarTests : Play
 
 	static void CrashMode()
 	{
-		Level("Level 1", "GameSceneSP_Speed", () => { Game.isCrashMode = true; Get<ComboManager>("SimulatorManager").enabled = true; });
+		Level("Level 1", "GameSceneCrash");
 		Ready();
 		Wait(3);
 	}
@@ -216,12 +215,11 @@ public class CarTests : Play
 	public void C6_HitsWithinTimeStepMaxMakeASlowMotionCombo()
 	{
 		CrashMode();
-		Do("send SimulatorManager RecordHit Door");
-		Do("send SimulatorManager RecordHit Bumper");
-		Do("send SimulatorManager RecordDamage 50");
+		Do("hit Sedan(Clone)/Part1 Wall 20");
+		Do("hit Sedan(Clone)/Part2 Wall 30");
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.True(Shown("SloMo"));
-		Assert.Equal("+ $50", Label("LostPoints"));
+		Assert.Equal("+ $30", Label("LostPoints"));
 		Wait(2.2f);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("SloMo"));
@@ -230,18 +228,23 @@ public class CarTests : Play
 	}
 
 	[Fact]
-	public void C6_HitsFurtherApartAreNoCombo()
+	public void C6_NoComboFromSoftHitsHitsFarApartOrOutsideCrashMode()
 	{
 		PlayerPrefs.SetInt("_bestComboScore", 500);
 		CrashMode();
-		Do("send SimulatorManager RecordHit Door");
+		Do("hit Sedan(Clone)/Part1 Wall 4");
+		Assert.False(Shown("LostPoints"));
+		Do("hit Sedan(Clone)/Part1 Wall 20");
 		Wait(2.1f);
-		Do("send SimulatorManager RecordHit Bumper");
-		Do("send SimulatorManager RecordDamage 0");
+		Do("hit Sedan(Clone)/Part2 Wall 20");
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("SloMo"));
-		Assert.False(Shown("LostPoints"));
 		Assert.Equal(Color.red, Get<Image>("MaxDamage").color);
+
+		Level();
+		Do("hit Sedan(Clone)/Part1 Wall 20");
+		Assert.False(Shown("LostPoints"));
+		Assert.Null(Car.transform.Find("Part1"));
 	}
 
 	[Fact]

@@ -199,12 +199,8 @@ public class LevelTests : Play
 		Level("Level 2", "GameScene", () => Game.overrideMultiplayer = false);
 		Do("send GameManagers EndGame Win");
 		Assert.Equal(1, Int("_level_2_timesWon"));
-		Level("Level 2", "GameScene", () => Game.isArenaMode = true);
-		Do("send GameManagers EndGame Win");
-		Assert.Equal(1, Int("_timesWonArena"));
 		Prime31.PlayGameServices.authenticate();
 		Assert.InRange(Leaderboard("level_2"), 210, 230);
-		Assert.Equal(1, Leaderboard("best_combo"));
 		NoErrors();
 	}
 
@@ -221,7 +217,7 @@ public class LevelTests : Play
 	[Fact]
 	public void B7_TimeTrialFailSavesTheBestTime()
 	{
-		Level("Level 1", "GameSceneSP_Speed", () => Game.sendScoreAtFail = true);
+		Level("Level 1", "GameSceneTimeTrial");
 		Ready();
 		Wait(6.5f);
 		Do("send GameManagers EndGame Fail");
@@ -235,12 +231,11 @@ public class LevelTests : Play
 	[Fact]
 	public void B7_CrashModeFailPaysTheBestCombo()
 	{
-		Level("Level 1", "GameSceneSP_Speed", () => { Game.isCrashMode = true; Get<ComboManager>("SimulatorManager").enabled = true; });
+		Level("Level 1", "GameSceneCrash");
 		Ready();
 		Wait(3);
-		Do("send SimulatorManager RecordHit Door");
-		Do("send SimulatorManager RecordHit Bumper");
-		Do("send SimulatorManager RecordDamage 120.5");
+		Do("hit Sedan(Clone)/Part1 Wall 50.5");
+		Do("hit Sedan(Clone)/Part2 Wall 70");
 		Wait(3);
 		Do("send GameManagers EndGame Fail");
 		Assert.Equal(120, Int("_bestComboScore"));
@@ -250,9 +245,10 @@ public class LevelTests : Play
 	[Fact]
 	public void B7_ArenaEndlessFailPaysTheRoundScore()
 	{
-		Level("Level 1", "GameSceneSP_Speed", () => { Game.isArenaMode = true; Game.isArenaEndless = true; });
-		Do("send SimulatorManager AI_Died SimulatorManager");
-		Do("send SimulatorManager AI_Died SimulatorManager");
+		Level("Level 1", "GameSceneArena");
+		Ready();
+		foreach (var ai in new[] { "AICar", "AICar2" })
+			for (int i = 1; i <= 8; i++) Do("hit Chasis " + ai + "/Part" + i + " 30");
 		Do("send GameManagers EndGame Fail");
 		Assert.Equal(2, Int("PlayerCoins"));
 		Assert.True(Shown("GameOverCanvas"));

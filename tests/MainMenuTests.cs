@@ -332,8 +332,8 @@ public class MainMenuTests : Play
 		Assert.StartsWith("Sign in to Google Play", Label("TopScore"));
 
 		Prime31.PlayGameServices.authenticate();
-		Prime31.PlayGameServices.submitScore("crash_combo", 1200);
-		Prime31.PlayGameServices.submitScore("crash_combo", 5000);
+		Prime31.PlayGameServices.submitScore("best_combo", 1200);
+		Prime31.PlayGameServices.submitScore("best_combo", 5000);
 		Obj("CustomLeaderboard").SetActive(false);
 		Obj("CustomLeaderboard").SetActive(true);
 		Assert.Equal("\n\rTop crash combo score today: $5,000", Label("TopScore"));

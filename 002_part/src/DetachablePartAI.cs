@@ -1,7 +1,8 @@
 using UnityEngine;
 
-public class DetachablePartAI : MonoBehaviour
+/// <summary>
+/// A part of an AI car: it is hit and breaks off as a DetachablePart does, and records no combo.
+/// </summary>
+public class DetachablePartAI : DetachablePart
 {
-	public float looseForce;
-	public float breakForce;
 }
