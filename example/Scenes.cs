@@ -126,12 +126,7 @@ public static class Scenes
 		Add<MinimapBlob>(Obj("MinimapBlob", car.transform));
 		for (int i = 0; i < 4; i++) Add<WheelCollider>(Obj("Wheel " + i, car.transform));
 		Add<Light>(Obj("Head Light", car.transform)).flare = new Flare();
-		var damage = Add<DamageManager>(car);
-		damage.overrideDamageValues = true;
-		damage.parts = Parts<DetachablePart>(car.transform);
-		damage.smokeParticle = Obj("Smoke", car.transform);
-		damage.impactParticle = Obj("Impact", car.transform);
-		damage.fireParticle = Obj("Fire", car.transform);
+		Damage<DetachablePart>(car).overrideDamageValues = true;
 		var handler = Add<PlayerHandler>(car);
 		handler.boostParticles = Obj("BoostParticles", car.transform);
 		Add<AudioSource>(handler.boostParticles).enabled = false;
@@ -139,16 +134,22 @@ public static class Scenes
 		return car;
 	}
 
-	static GameObject[] Parts<T>(Transform car) where T : DetachablePart
+	/// <summary>A car's DamageManager with its eight breakable parts and its smoke, impact and fire.</summary>
+	static DamageManager Damage<T>(GameObject car) where T : DetachablePart
 	{
-		return Enumerable.Range(1, 8).Select(i =>
+		var damage = Add<DamageManager>(car);
+		damage.parts = Enumerable.Range(1, 8).Select(i =>
 		{
-			var part = Add<T>(Obj("Part" + i, car));
+			var part = Add<T>(Obj("Part" + i, car.transform));
 			Add<Collider>(part.gameObject);
 			part.looseForce = 5;
 			part.breakForce = 20;
 			return part.gameObject;
 		}).ToArray();
+		damage.smokeParticle = Obj("Smoke", car.transform);
+		damage.impactParticle = Obj("Impact", car.transform);
+		damage.fireParticle = Obj("Fire", car.transform);
+		return damage;
 	}
 
 	static GameObject Opponent(Transform parent)
@@ -170,12 +171,7 @@ public static class Scenes
 		chasis.layer = LayerMask.NameToLayer("OtherPlayer");
 		Add<Collider>(chasis);
 		for (int i = 0; i < 4; i++) Add<WheelCollider>(Obj("Wheel " + i, car.transform));
-		var damage = Add<DamageManager>(car);
-		damage.isAI = true;
-		damage.parts = Parts<DetachablePartAI>(car.transform);
-		damage.smokeParticle = Obj("Smoke", car.transform);
-		damage.impactParticle = Obj("Impact", car.transform);
-		damage.fireParticle = Obj("Fire", car.transform);
+		Damage<DetachablePartAI>(car).isAI = true;
 		var bar = Add<HealthBar_AI>(Obj("HealthBar", car.transform));
 		bar.aislider = Bar("Slider", bar.transform);
 		return car;
