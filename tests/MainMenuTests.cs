@@ -141,6 +141,20 @@ public class MainMenuTests : Play
 		Assert.Equal(1, Int("OwnedCarIndex1"));
 		Assert.True(Shown("SelectButton"));
 		Assert.Equal(600, Int("PlayerCoins"));
+
+		Scenes.Register();
+		PlayerPrefs.SetInt("PlayerCoins", 600);
+		Showroom();
+		Do("send MenuHandler UpgradeMenu");
+		Do("send Upgraderoom PullData");
+		Do("send Upgraderoom UpgradeDriveForce");
+		Do("send MenuHandler UpgradeMenu");
+		Wait(0.6f);
+		Do("send ShowroomStage positiveCarIndex");
+		Assert.Equal("BuyOff", Get<Image>("Icon").sprite.name);
+		Do("send Showroom BuyVehicle");
+		Assert.Equal("Needs 500 coins \nto unlock.", Label("NotEnough"));
+		Assert.False(PlayerPrefs.HasKey("OwnedCarIndex1"));
 	}
 
 	[Theory]
@@ -178,6 +192,8 @@ public class MainMenuTests : Play
 		Do("send ShowroomStage positiveCarIndex");
 		Do("send Showroom BuyVehicle");
 		Assert.Equal(200, Int("PlayerCoins"));
+		Wait(0.1f);
+		Assert.Equal("200", Label("CoinsLabel"));
 		Assert.Equal(1, Int("OwnedCarIndex1"));
 	}
 

@@ -39,7 +39,7 @@ public class ShowroomHandler : MonoBehaviour
 	public Text priceLabel;
 	public Text infoLabel;
 
-	private int playerCoins;
+	private int playerCoins { get { return MenuHandlerMainMenu.Instance.playerCoins; } set { MenuHandlerMainMenu.Instance.playerCoins = value; } }
 	public int carIndex;
 	public int[] vehiclePrices;
 	private bool forbidden;
@@ -81,7 +81,6 @@ public class ShowroomHandler : MonoBehaviour
 
 	void Start()
 	{
-		playerCoins = MenuHandlerMainMenu.Instance.playerCoins;
 		string timesPlayedKey = VehicleList.Instance.getPrefsPrefix()+"_timesPlayedEndless";
 		timesPlayed = PlayerPrefs.GetInt(timesPlayedKey);
 
