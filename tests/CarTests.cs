@@ -343,6 +343,9 @@ public class CarTests : Play
 		Do("touch 0 0 -5 0 100 0 5 0");
 		Do("touch");
 		Assert.Equal(21, Get<TouchOrbit>("TouchCamera").distance, 3);
+		Do("touch 0 0 100 0 10 0 -100 0");
+		Do("touch");
+		Assert.Equal(5, Get<TouchOrbit>("TouchCamera").distance);
 	}
 
 	[Fact]

@@ -55,6 +55,7 @@ public partial class TouchOrbit : MonoBehaviour {
                     } else {
                         this.distance -= (UnityEngine.Vector2.Distance(touch0.deltaPosition, touch1.deltaPosition) * this.pinchSpeed / 10);
                     }
+                    this.distance = UnityEngine.Mathf.Max(this.distance, this.minDistance);
                     this.lastDist = this.curDist;
                 }
             }
