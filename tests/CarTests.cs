@@ -332,6 +332,19 @@ public class CarTests : Play
 	}
 
 	[Fact]
+	public void C9_GripComesBackWhenTwoCarsOrTheSameCarTwiceSlip()
+	{
+		Level("FreeDrive", "FreeDrive");
+		Do("trigger Chasis Oil");
+		Wait(1);
+		Do("trigger Chasis Oil");
+		Do("trigger AIChasis Oil");
+		Wait(2.1f);
+		Assert.Equal(1, Car.GetComponentInChildren<WheelCollider>().sidewaysFriction.stiffness);
+		Assert.Equal(1, Obj("AICar").GetComponentInChildren<WheelCollider>().sidewaysFriction.stiffness);
+	}
+
+	[Fact]
 	public void C10_CamerasFollowAndTouchTurnsAndPinches()
 	{
 		Level("FreeDrive", "FreeDrive");
@@ -364,7 +377,7 @@ public class CarTests : Play
 		Object.Instantiate(Obj("Detonation"));
 		Wait(1.1f);
 		Assert.Null(GameObject.Find("Detonation(Clone)"));
-		Wait(2);
+		Wait(1.2f);
 		Assert.False(Get<AudioSource>("Wolf").isPlaying);
 		Do("send Alerts ShowAlert Up");
 		Assert.True(Get<Image>("Up").enabled);

@@ -323,6 +323,10 @@ public class MainMenuTests : Play
 
 		Do("send MenuHandler EarnVirtualItem true");
 		Assert.Equal(1500, Int("PlayerCoins"));
+		Do("send MenuHandler EarnVirtualItem true");
+		Player.Frame();
+		Assert.Equal(3000, Int("PlayerCoins"));
+		Assert.Equal("3000", Label("CoinsLabel"));
 		NoErrors();
 	}
 
@@ -330,6 +334,7 @@ public class MainMenuTests : Play
 	public void A11_AchievementsShowTargetsAndUnlocks()
 	{
 		PlayerPrefs.SetInt("_earnScore_", 2);
+		PlayerPrefs.SetInt("_crashes_", 1);
 		Load("MainMenu");
 		Do("send MenuHandler EnableMenu Achievements");
 		Assert.Equal("Earn Score: 1,000", Label("Score 0"));
@@ -338,12 +343,20 @@ public class MainMenuTests : Play
 		Assert.Equal("Unlocked", Obj("Score 1").transform.Find("Badge").GetComponent<Image>().sprite.name);
 		Assert.Equal("Locked", Obj("Score 2").transform.Find("Badge").GetComponent<Image>().sprite.name);
 		Assert.Equal("Locked", Obj("Coins 0").transform.Find("Badge").GetComponent<Image>().sprite.name);
+		Assert.Equal("Unlocked", Obj("Crashes 0").transform.Find("Badge").GetComponent<Image>().sprite.name);
+		Assert.Equal("Locked", Obj("Crashes 1").transform.Find("Badge").GetComponent<Image>().sprite.name);
 	}
 
 	[Fact]
 	public void A12_TopScoresAskToSignInOrShowTheBest()
 	{
 		Load("MainMenu");
+		Prime31.PlayGameServices.authenticate();
+		Obj("CustomLeaderboard").SetActive(true);
+		Assert.False(Shown("Challenge"));
+		NoErrors();
+		Prime31.PlayGameServices.signOut();
+		Obj("CustomLeaderboard").SetActive(false);
 		Obj("CustomLeaderboard").SetActive(true);
 		Assert.StartsWith("Sign in to Google Play", Label("TopScore"));
 

@@ -73,6 +73,7 @@ public class AchievementManager : ALRORIOSingleton<AchievementManager>
         earnScoreDataIndex = getEarnScorePrefDataIndex();
         collectCoinsDataIndex = getCollectCoinsPrefDataIndex();
         passRingsDataIndex = getPassRingsPrefDataIndex();
+        crashesDataIndex = PlayerPrefs.GetInt(crashesPrefIndex());
     }
 
     void Update()

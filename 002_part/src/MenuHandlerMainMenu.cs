@@ -375,7 +375,8 @@ public class MenuHandlerMainMenu : MonoBehaviour {
         // earn the virtual item
         if (successful)
         {
-            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", (playerCoins + 1500));
+            playerCoins += 1500;
+            PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", playerCoins);
         }
 
         else

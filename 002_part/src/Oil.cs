@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class Oil : MonoBehaviour {
 
@@ -11,8 +12,8 @@ public class Oil : MonoBehaviour {
 
     public WheelCollider[] wheelColliders;
     
-    float[] defaultSlips;
-    WheelFrictionCurve[] wheelFrictionCurves;
+    // Each wheel's own stiffness, kept from its first slip so a car that slips again is restored to it.
+    static Dictionary<WheelCollider, float> defaultSlips = new Dictionary<WheelCollider, float>();
     RCCSkidmarks skidmarks;
 
 
@@ -36,13 +37,13 @@ public class Oil : MonoBehaviour {
     IEnumerator SlipAI(GameObject ai)
     {
         ai.GetComponent<Rigidbody>().AddRelativeTorque(Vector3.up * 10000, ForceMode.Impulse);
-        wheelColliders = ai.GetComponentsInChildren<WheelCollider>();
-        defaultSlips = new float[wheelColliders.Length];
-        wheelFrictionCurves = new WheelFrictionCurve[wheelColliders.Length];
+        WheelCollider[] wheelColliders = ai.GetComponentsInChildren<WheelCollider>();
+        WheelFrictionCurve[] wheelFrictionCurves = new WheelFrictionCurve[wheelColliders.Length];
 
         for (int w = 0; w < wheelColliders.Length; w++)
         {
-            defaultSlips[w] = wheelColliders[w].sidewaysFriction.stiffness;
+            if (!defaultSlips.ContainsKey(wheelColliders[w]))
+                defaultSlips[wheelColliders[w]] = wheelColliders[w].sidewaysFriction.stiffness;
 
             wheelFrictionCurves[w] = wheelColliders[w].sidewaysFriction;
             wheelFrictionCurves[w].stiffness = targetSlip;
@@ -52,7 +53,7 @@ public class Oil : MonoBehaviour {
         yield return new WaitForSeconds(2);
         for (int w = 0; w < wheelColliders.Length; w++)
         {
-            wheelFrictionCurves[w].stiffness = defaultSlips[w];
+            wheelFrictionCurves[w].stiffness = defaultSlips[wheelColliders[w]];
 
             wheelColliders[w].sidewaysFriction = wheelFrictionCurves[w];
         }
@@ -64,15 +65,15 @@ public class Oil : MonoBehaviour {
     {
 
         GameObject player = ALRORIOSingleton<GameManager>.I.playerObject;
-        wheelColliders = player.GetComponentsInChildren<WheelCollider>();
-        defaultSlips = new float[wheelColliders.Length];
-        wheelFrictionCurves = new WheelFrictionCurve[wheelColliders.Length];
+        WheelCollider[] wheelColliders = player.GetComponentsInChildren<WheelCollider>();
+        WheelFrictionCurve[] wheelFrictionCurves = new WheelFrictionCurve[wheelColliders.Length];
 
         player.GetComponent<Rigidbody>().AddRelativeTorque(Vector3.up * 250, ForceMode.Impulse);
 
         for (int w = 0; w < wheelColliders.Length; w++)
         {
-            defaultSlips[w] = wheelColliders[w].sidewaysFriction.stiffness;
+            if (!defaultSlips.ContainsKey(wheelColliders[w]))
+                defaultSlips[wheelColliders[w]] = wheelColliders[w].sidewaysFriction.stiffness;
 
             wheelFrictionCurves[w] = wheelColliders[w].sidewaysFriction;
             wheelFrictionCurves[w].stiffness = targetSlip;
@@ -82,7 +83,7 @@ public class Oil : MonoBehaviour {
         yield return new WaitForSeconds(2);
         for (int w = 0; w < wheelColliders.Length; w++)
         {
-            wheelFrictionCurves[w].stiffness = defaultSlips[w];
+            wheelFrictionCurves[w].stiffness = defaultSlips[wheelColliders[w]];
 
             wheelColliders[w].sidewaysFriction = wheelFrictionCurves[w];
         }

@@ -33,13 +33,13 @@ public class TopPlayerData : MonoBehaviour
         }
 
         var signedIn = Prime31.PlayGameServices.isSignedIn();
-        if (signedIn == true)
+        if (signedIn == true && scoreList.Count > 0)
         {
             PlayerPrefs.SetString("TopScoreToday", scoreList[0]);
             challengeLabel.gameObject.SetActive(true);
             topScoreLabel.text = "\n\rTop crash combo score today: $" + scoreList[0];
         }
-        else
+        else if (signedIn == false)
         {
             topScoreLabel.text = "Sign in to Google Play to see top scores\n\rand play against other players.";
         }
