@@ -514,10 +514,10 @@ public class GameManager : ALRORIOSingleton<GameManager>
 		if(currentTime > 10) {
 			newStarsForThisLevel = 3;
 		}
-		else if(currentTime > 5 && currentTime < 10) {
+		else if(currentTime > 5 && currentTime <= 10) {
 			newStarsForThisLevel = 2;
 		}
-		else if(currentTime > 0.1f && currentTime < 5) {
+		else if(currentTime > 0.1f && currentTime <= 5) {
 			newStarsForThisLevel = 1;
 		}
 

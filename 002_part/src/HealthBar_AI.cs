@@ -43,7 +43,7 @@ public class HealthBar_AI : MonoBehaviour
         if (ALRORIOSingleton<GameManager>.I.inGame)
         {
 
-            if (!this.ai.isDead)
+            if (!this.ai.isDead && this.totalAIParts > 0)
             {
                 aislider.value = this.totalAIParts - this.ai.detachedParts;
             }

@@ -258,7 +258,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
     // -----------------------------------------------------------
     public void EnableSound()
     {
-        if (PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerVolume") == 0)
+        if (PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerVolume", 1) == 0)
         {
             PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerVolume", 1);
             AudioListener.volume = 1;

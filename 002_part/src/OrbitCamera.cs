@@ -34,7 +34,7 @@ public class OrbitCamera : MonoBehaviour {
     {
         if (target)
         {
-            x += xSpeed * 0.02f + 20.0f * Time.deltaTime;
+            x += xSpeed * Time.deltaTime + 20.0f * Time.deltaTime;
 
             smoothX = Mathf.Lerp(smoothX, x, Time.deltaTime * 5);
             smoothY = Mathf.Lerp(smoothY, y, Time.deltaTime * 5);

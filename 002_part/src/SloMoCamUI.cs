@@ -20,12 +20,12 @@ public class SloMoCamUI : MonoBehaviour
 
         this.bgImg.SetActive(true);
         this.textLabel.SetActive(true);
-        StartCoroutine(Blink());
+        StartCoroutine("Blink");
     }
 
     void OnDisable()
     {
-        StopCoroutine(Blink());
+        StopCoroutine("Blink");
         this.bgImg.SetActive(false);
         this.textLabel.SetActive(false);
 

@@ -22,7 +22,8 @@ public class SpeedParkingManager : MonoBehaviour
 
     public void ShowUIEvent(string msg)
     {
-        StartCoroutine (ShowEventOnUI(msg));
+        StopCoroutine("ShowEventOnUI");
+        StartCoroutine ("ShowEventOnUI", msg);
     }
 
     IEnumerator ShowEventOnUI(string msg)
