@@ -10,8 +10,6 @@ public class Oil : MonoBehaviour {
 	    
 	}
 
-    public WheelCollider[] wheelColliders;
-    
     // Each wheel's own stiffness, kept from its first slip so a car that slips again is restored to it.
     static Dictionary<WheelCollider, float> defaultSlips = new Dictionary<WheelCollider, float>();
     RCCSkidmarks skidmarks;
