@@ -10,8 +10,8 @@ public class CashStartScreen : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (ALRORIOSingleton<AdManager>.I)
-            ALRORIOSingleton<AdManager>.I.RequestRewardedVideo();
+        if (AdManager.I)
+            AdManager.I.RequestRewardedVideo();
     }
 
     // Use this for initialization

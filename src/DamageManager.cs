@@ -62,7 +62,7 @@ public class DamageManager : MonoBehaviour
                 ai.minVelocity = ai.minVelocity + this.minVelocity;
                 // Only AI cars with overrideDamageValues set send RegisterOpponent.
                 // DontRequireReceiver keeps the call from failing when nothing handles it.
-                ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage("RegisterOpponent", SendMessageOptions.DontRequireReceiver);
+                SimulatorManager.I.gameObject.SendMessage("RegisterOpponent", SendMessageOptions.DontRequireReceiver);
 
                 foreach (GameObject p in this.parts)
                 {

@@ -18,8 +18,8 @@ public class DetachablePart : MonoBehaviour
 			return;
 
 		DamageManager car = GetComponentInParent<DamageManager>();
-		if(!car.isAI && ALRORIOSingleton<GameManager>.I.isCrashMode) {
-			ComboManager combo = ALRORIOSingleton<SimulatorManager>.I.GetComponent<ComboManager>();
+		if(!car.isAI && GameManager.I.isCrashMode) {
+			ComboManager combo = SimulatorManager.I.GetComponent<ComboManager>();
 			combo.RecordHit(gameObject.name);
 			combo.RecordDamage(impact);
 		}

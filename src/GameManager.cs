@@ -132,10 +132,10 @@ public class GameManager : ALRORIOSingleton<GameManager>
 		Application.targetFrameRate = 60;
 
 		currentLevelScore = startingScore;
-		currentStarsForThisLevel = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + ALRORIOSingleton<SimulatorManager>.I.currentLevelName + "_currentLevelStars");
+		currentStarsForThisLevel = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + SimulatorManager.I.currentLevelName + "_currentLevelStars");
 
 		// Setup Parameters for Stars
-		string starTimesData = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "starTimesData_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
+		string starTimesData = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "starTimesData_" + SimulatorManager.I.currentLevelName);
 		if(starTimesData != string.Empty) {
 			string[] starTimesArray = starTimesData.Split(',');
 			oneStarTime = int.Parse(starTimesArray[0]);
@@ -149,7 +149,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 			threeStarsTime = 0;
 		}
 
-		string starScoreData = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "starScoreData_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
+		string starScoreData = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "starScoreData_" + SimulatorManager.I.currentLevelName);
 		if(starScoreData != string.Empty) {
 			string[] starScoreArray = starScoreData.Split(',');
 			oneStarScore = int.Parse(starScoreArray[0]);
@@ -282,10 +282,10 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 	private void SetUnlockedLevelCount()
 	{
-		int _passOnce = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "passOnce_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName);
+		int _passOnce = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "passOnce_" + SimulatorManager.I.currentLevelName);
 
 		if(_passOnce == 0) {
-			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "passOnce_" + ALRORIOSingleton<SimulatorManager>.I.currentLevelName, 1);
+			PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "passOnce_" + SimulatorManager.I.currentLevelName, 1);
 
 			int _unlockCount = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "unlockedLevelCount");
 			int newUnlockedLevelCount = _unlockCount + 1;
@@ -312,13 +312,13 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	private IEnumerator EndGameDelayed(string status)
 	{
 
-		ALRORIOSingleton<AdManager>.I.DisplayBanner();
+		AdManager.I.DisplayBanner();
 
 		// Win
 		if(status == "Win") {
 
 			if(overrideMultiplayer && !isRace && !isSpeedParking && !isArenaMode) {
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, (int)(playerTime * 100));
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, (int)(playerTime * 100));
 
 				string currentLevel = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "SelectedLevelGameObjectName");
 				string[] split = currentLevel.Split(' ');
@@ -351,7 +351,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 				timesWon++;
 				PlayerPrefs.SetInt(keyTimesWon, timesWon);
 
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, timesWon);
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, timesWon);
 			}
 
 			if(isArenaMode && !isArenaEndless) {
@@ -360,7 +360,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 				int newTimesWonArena = timesWonArena + 1;
 				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "_timesWonArena", newTimesWonArena);
 
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, newTimesWonArena);
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, newTimesWonArena);
 			}
 
 			AudioSource[] allSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
@@ -416,7 +416,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 				timesPlayed++;
 				PlayerPrefs.SetInt(keyTimesPlayed, timesPlayed);
 
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, (Mathf.CeilToInt(playerTime)) * 1000);
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<CheckpointManager>().leaderboardID, (Mathf.CeilToInt(playerTime)) * 1000);
 
 				string bestTimeKey = VehicleList.Instance.getPrefsPrefix() + "_currentBestTime";
 				int bestTimeCurrent = PlayerPrefs.GetInt(bestTimeKey);
@@ -432,8 +432,8 @@ public class GameManager : ALRORIOSingleton<GameManager>
 				endOfLevelSound.Play();
 
 				int bestCurrentScore = 0;
-				if(ALRORIOSingleton<SimulatorManager>.I.GetComponent<ComboManager>().comboDamages.Length > 0) {
-					bestCurrentScore = Mathf.FloorToInt(ALRORIOSingleton<SimulatorManager>.I.GetComponent<ComboManager>().comboDamages.Max<float>());
+				if(SimulatorManager.I.GetComponent<ComboManager>().comboDamages.Length > 0) {
+					bestCurrentScore = Mathf.FloorToInt(SimulatorManager.I.GetComponent<ComboManager>().comboDamages.Max<float>());
 				}
 
 				int bestPrevScore = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "_bestComboScore");
@@ -449,20 +449,20 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", newTotalGameScore);
 
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, bestCurrentScore);
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, bestCurrentScore);
 			}
 
 			if(isArenaMode && isArenaEndless) {
 
 				int totalGameScore = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins");
 
-				int newTotalGameScore = totalGameScore + ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
+				int newTotalGameScore = totalGameScore + SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 
 				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", newTotalGameScore);
 
-				int deadOpponents = ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().deadOpponentCount;
+				int deadOpponents = SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().deadOpponentCount;
 
-				ALRORIOSingleton<GPGSActions>.I.SubmitScoreForLeaderboard(ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore);
+				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore);
 			}
 
 			MenuHandlerGameplay.Instance.EnableMenu(MenuHandlerGameplay.Instance.gameoverCanvas);
@@ -491,7 +491,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	{
 		yield return new WaitForSeconds(1f);
 
-		ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+		AdManager.I.DisplayInterstitial();
 	}
 
 	public void ProcessStarsData()
@@ -510,7 +510,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 	private void ProcessStarsSpeed()
 	{
-		float currentTime = ALRORIOSingleton<TimeManager>.I.left;
+		float currentTime = TimeManager.I.left;
 		if(currentTime > 10) {
 			newStarsForThisLevel = 3;
 		}
@@ -528,16 +528,16 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 	private void ProcessStarsScore()
 	{
-		if(ALRORIOSingleton<GameManager>.I.currentLevelScore < oneStarScore) {
+		if(GameManager.I.currentLevelScore < oneStarScore) {
 			newStarsForThisLevel = 0;
 		}
-		else if(ALRORIOSingleton<GameManager>.I.currentLevelScore >= oneStarScore && ALRORIOSingleton<GameManager>.I.currentLevelScore < twoStarsScore) {
+		else if(GameManager.I.currentLevelScore >= oneStarScore && GameManager.I.currentLevelScore < twoStarsScore) {
 			newStarsForThisLevel = 1;
 		}
-		else if(ALRORIOSingleton<GameManager>.I.currentLevelScore >= twoStarsScore && ALRORIOSingleton<GameManager>.I.currentLevelScore < threeStarsScore) {
+		else if(GameManager.I.currentLevelScore >= twoStarsScore && GameManager.I.currentLevelScore < threeStarsScore) {
 			newStarsForThisLevel = 2;
 		}
-		else if(ALRORIOSingleton<GameManager>.I.currentLevelScore >= threeStarsScore) {
+		else if(GameManager.I.currentLevelScore >= threeStarsScore) {
 			newStarsForThisLevel = 3;
 		}
 
@@ -588,8 +588,8 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 	public void ResetCarToLastCheckpoint()
 	{
-		ALRORIOSingleton<GameManager>.I.playerRespawning = true;
-		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer) {
+		GameManager.I.playerRespawning = true;
+		if(!GameManager.I.overrideMultiplayer) {
 
 			if(SceneVehicleSpawner.Instance.spawnAtOffset) {
 				playerObject.transform.position = new Vector3(lastCheckpointSpawnPoint.transform.position.x, lastCheckpointSpawnPoint.transform.position.y, lastCheckpointSpawnPoint.transform.position.z + 2.5f); // +2.5f, offset for right side spawned cars
@@ -619,7 +619,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	
 	private void Update()
 	{
-		playerTime = ALRORIOSingleton<TimeManager>.I.getTimePassed();
+		playerTime = TimeManager.I.getTimePassed();
 
 
 		// No more brake on start (one way)

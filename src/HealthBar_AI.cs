@@ -40,7 +40,7 @@ public class HealthBar_AI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (ALRORIOSingleton<GameManager>.I.inGame)
+        if (GameManager.I.inGame)
         {
 
             if (!this.ai.isDead && this.totalAIParts > 0)
@@ -53,7 +53,7 @@ public class HealthBar_AI : MonoBehaviour
             if (this.ai.isDead)
             {
                 Debug.Log("AI DIED???");
-                ALRORIOSingleton<SimulatorManager>.I.gameObject.GetComponent<ArenaEndlessManager>().AI_Died(this.ai.gameObject);
+                SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().AI_Died(this.ai.gameObject);
                 this.gameObject.SetActive(false);
             }
         }

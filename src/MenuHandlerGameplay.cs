@@ -62,7 +62,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 
         if (GameObject.Find("GameManagers"))
 		{
-			Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+			Time.timeScale = GameManager.I.globalTimeScale;
 		}
 		else
 		{
@@ -119,7 +119,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
 
         yield return new WaitForSeconds(0.5f);
 
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
 
 
     }
@@ -128,7 +128,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
     void Update()
     {
 
-        if (Input.GetKeyDown(KeyCode.Escape) && ALRORIOSingleton<GameManager>.I.inGame)
+        if (Input.GetKeyDown(KeyCode.Escape) && GameManager.I.inGame)
         {
             StartCoroutine(ShowQuitDelayed());
         }
@@ -150,7 +150,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
     {
 
         yield return new WaitForSeconds(1f);
-        ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+        GameManager.I.EndGame("Fail");
 
     }
 
@@ -185,7 +185,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
         AudioSource[] allSounds = GameObject.FindObjectsOfType<AudioSource>();
 
         // Resume game
-        Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+        Time.timeScale = GameManager.I.globalTimeScale;
 
         foreach (AudioSource audio in allSounds)
         {
@@ -226,7 +226,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
             EnableMenu(null);
             if (GameObject.Find("GameManagers"))
             {
-                Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+                Time.timeScale = GameManager.I.globalTimeScale;
             }
             else
             {
@@ -289,28 +289,28 @@ public class MenuHandlerGameplay : MonoBehaviour {
 
     public void RestartScene()
     {
-        ALRORIOSingleton<AdManager>.I.HideBanner();
+        AdManager.I.HideBanner();
 
         StartCoroutine(RestartSceneNoAd());
     }
 
     IEnumerator RestartSceneNoAd()
     {
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
         yield return new WaitForSeconds(1f);
         Application.LoadLevel(Application.loadedLevelName);
     }
 
     public void MainMenu()
     {
-        ALRORIOSingleton<AdManager>.I.HideBanner();
+        AdManager.I.HideBanner();
 
         StartCoroutine(MainMenuNoAd());
     }
 
     IEnumerator MainMenuNoAd()
     {
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
         yield return new WaitForSeconds(1f);
         Application.LoadLevel("MainMenu");
     }
@@ -332,7 +332,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
     public void NextLevel()
     {
 
-        ALRORIOSingleton<AdManager>.I.HideBanner();
+        AdManager.I.HideBanner();
 
         int currentLevel = ParseLevelData() + 1;
 
@@ -378,7 +378,7 @@ public class MenuHandlerGameplay : MonoBehaviour {
     public int ParseLevelData()
     {
 
-        string selectedLevelNameString = ALRORIOSingleton<SimulatorManager>.I.currentLevelName;
+        string selectedLevelNameString = SimulatorManager.I.currentLevelName;
         string[] arrayString = selectedLevelNameString.Split(' ');
 
         int selectedLevelNumber = int.Parse(arrayString[1]);

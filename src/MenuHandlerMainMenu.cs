@@ -306,9 +306,9 @@ public class MenuHandlerMainMenu : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.5f);
 
-        if (ALRORIOSingleton<AdManager>.I.gameObject.activeInHierarchy)
+        if (AdManager.I.gameObject.activeInHierarchy)
         {
-            ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+            AdManager.I.DisplayInterstitial();
         }
 
 
@@ -333,7 +333,7 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 
     IEnumerator startSceneDelayed(string selectedLevelName)
     {
-        ALRORIOSingleton<AdManager>.I.DisplayInterstitial();
+        AdManager.I.DisplayInterstitial();
         yield return new WaitForSeconds(1F);
         Application.LoadLevel(selectedLevelName);
 
@@ -406,7 +406,7 @@ public class MenuHandlerMainMenu : MonoBehaviour {
     public void MenuNextLevel()
     {
       
-        int currentLevel = ALRORIOSingleton<MenuLevelManager>.I.unlockedLevelCount+1;
+        int currentLevel = MenuLevelManager.I.unlockedLevelCount+1;
 
         string levelString = "Level " + currentLevel.ToString();
 
@@ -429,11 +429,11 @@ public class MenuHandlerMainMenu : MonoBehaviour {
 
     public void SetSelectedLevel(int levelIndex)
     {
-        selectedLevel = ALRORIOSingleton<MPLevelManager>.I.mpLevels[levelIndex];
+        selectedLevel = MPLevelManager.I.mpLevels[levelIndex];
 
         selectedLevelTitle.text = "LEVEL: " + selectedLevel.gameObject.name.ToString();
         playerStatsHeader.text = "PLAYER STATS: " + selectedLevel.gameObject.name.ToString();
-        ALRORIOSingleton<MPLevelManager>.I.selectedLevelIndex = levelIndex;
+        MPLevelManager.I.selectedLevelIndex = levelIndex;
     }
 
 }

@@ -8,7 +8,7 @@ public class MinimapBlob : MonoBehaviour
     {
         // Checked only once, at Start. Changing disableMinimap later does not show or hide
         // existing blobs.
-        if (ALRORIOSingleton<GameManager>.I.disableMinimap)
+        if (GameManager.I.disableMinimap)
             this.gameObject.SetActive(false);
 
     }

@@ -62,7 +62,7 @@ public class Oil : MonoBehaviour {
     IEnumerator SlipPlayer()
     {
 
-        GameObject player = ALRORIOSingleton<GameManager>.I.playerObject;
+        GameObject player = GameManager.I.playerObject;
         WheelCollider[] wheelColliders = player.GetComponentsInChildren<WheelCollider>();
         WheelFrictionCurve[] wheelFrictionCurves = new WheelFrictionCurve[wheelColliders.Length];
 

@@ -7,9 +7,9 @@ public class ParkingSpot : MonoBehaviour
 
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.gameObject.tag == "Chasis" && ALRORIOSingleton<GameManager>.I.canFinishRace && ALRORIOSingleton<GameManager>.I.inGame)
+		if(col.gameObject.tag == "Chasis" && GameManager.I.canFinishRace && GameManager.I.inGame)
 		{
-			ALRORIOSingleton<GameManager>.I.EndGame("Win");
+			GameManager.I.EndGame("Win");
 		}
 	}
 }

@@ -111,7 +111,7 @@ public class PlayerHandler : MonoBehaviour {
 		StartCoroutine (EnableBoostAudio());
 
 
-		if (ALRORIOSingleton<GameManager>.I.isRace || ALRORIOSingleton<GameManager>.I.isSpeedParking) {
+		if (GameManager.I.isRace || GameManager.I.isSpeedParking) {
 			// Assumes the active level and its CheckpointManager exist 0.3 s after Start.
 			StartCoroutine (AssignFirstCheckpoint ());
 		}
@@ -122,7 +122,7 @@ public class PlayerHandler : MonoBehaviour {
 		playerRigid = player.GetComponent <Rigidbody>();
 
 		if (GameObject.Find("GameManagers") != null) {
-			totalEnergy = ALRORIOSingleton<GameManager>.I.totalEnergy;
+			totalEnergy = GameManager.I.totalEnergy;
 		} else {
 			totalEnergy = 100;
 		}
@@ -145,12 +145,12 @@ public class PlayerHandler : MonoBehaviour {
 
 	void Update()
 	{
-		if (ALRORIOSingleton<GameManager>.I.inGame)
+		if (GameManager.I.inGame)
 			EnergyConsumption ();
 
 		// Nitro needs input, a running game and some boost left. Boost may dip below zero within a
 		// frame before it is clamped.
-		if (CrossPlatformInputManager.GetAxis("Nitro") > 0 && ALRORIOSingleton<GameManager>.I.inGame == true && currentBoost >0)
+		if (CrossPlatformInputManager.GetAxis("Nitro") > 0 && GameManager.I.inGame == true && currentBoost >0)
 		{
 			boostParticles.SetActive (true);
 
@@ -191,12 +191,12 @@ public class PlayerHandler : MonoBehaviour {
 		yield return new WaitForSeconds (0.3f);
 
 		// The checkpoints array needs more than startingCheckpointIndex entries.
-		nextCheckpoint = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpoints [startingCheckpointIndex].transform;
+		nextCheckpoint = SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpoints [startingCheckpointIndex].transform;
 
-		maxCheckpoints = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().totalCheckPoints;
+		maxCheckpoints = SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().totalCheckPoints;
 
 		nextCheckpoint.GetComponentInChildren<MeshRenderer> ().enabled = true;
-		nextCheckpoint.GetComponentInChildren<MeshRenderer> ().material =  ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMatAlt;
+		nextCheckpoint.GetComponentInChildren<MeshRenderer> ().material =  SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMatAlt;
 	}
 
 
@@ -253,7 +253,7 @@ public class PlayerHandler : MonoBehaviour {
 
 		if (GameObject.Find("GameManagers") != null) {
 			// This clamp also trims any battery +35 that overshoots the cap.
-			totalEnergy = Mathf.Clamp(totalEnergy, 0, ALRORIOSingleton<GameManager>.I.totalEnergy);
+			totalEnergy = Mathf.Clamp(totalEnergy, 0, GameManager.I.totalEnergy);
 		} else {
 			totalEnergy = Mathf.Clamp(totalEnergy, 0, 100);
 		}
@@ -263,9 +263,9 @@ public class PlayerHandler : MonoBehaviour {
 			// The controller stops first. Arcade mode in game ends as Fail, and every other case
 			// runs GameOver by name.
 			this.gameObject.SendMessage ("DisableController");
-			if (SceneVehicleSpawner.Instance._gameType == SceneVehicleSpawner.GameType.Arcade && ALRORIOSingleton<GameManager>.I.inGame == true)
+			if (SceneVehicleSpawner.Instance._gameType == SceneVehicleSpawner.GameType.Arcade && GameManager.I.inGame == true)
 			{
-				ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+				GameManager.I.EndGame("Fail");
 			}
 			else
 			{
@@ -278,28 +278,28 @@ public class PlayerHandler : MonoBehaviour {
 	void OnTriggerEnter(Collider col)
 	{
 
-		if (ALRORIOSingleton<GameManager>.I.isRace || ALRORIOSingleton<GameManager>.I.isSpeedParking) {
+		if (GameManager.I.isRace || GameManager.I.isSpeedParking) {
 			// Only the expected next checkpoint counts, matched by name, so checkpoint names must
 			// be unique.
 			if (col.gameObject.tag == "CheckPoint" && col.gameObject.name == nextCheckpoint.gameObject.name) {
 				
-				col.gameObject.GetComponentInChildren<MeshRenderer> ().material =  ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMat;
+				col.gameObject.GetComponentInChildren<MeshRenderer> ().material =  SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMat;
 				col.gameObject.GetComponentInChildren<MeshRenderer> ().enabled = false;
 
 				// On the last checkpoint the index stays at maxCheckpoints, finishing is allowed
 				// and the parking marker turns green.
 				if (startingCheckpointIndex >= maxCheckpoints) {
 					startingCheckpointIndex = maxCheckpoints;
-					ALRORIOSingleton<GameManager>.I.canFinishRace = true;
-					ALRORIOSingleton<GameManager>.I.parkingSportParticleMat.color = Color.green;
+					GameManager.I.canFinishRace = true;
+					GameManager.I.parkingSportParticleMat.color = Color.green;
 				} else {
 					startingCheckpointIndex++;
 				}
 
 				// After the last checkpoint this points at the same entry again, so the array
 				// needs maxCheckpoints+1 entries.
-				nextCheckpoint = ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpoints [startingCheckpointIndex].transform;
-				nextCheckpoint.GetComponentInChildren<MeshRenderer> ().material =  ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMatAlt;
+				nextCheckpoint = SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpoints [startingCheckpointIndex].transform;
+				nextCheckpoint.GetComponentInChildren<MeshRenderer> ().material =  SimulatorManager.I.currentActiveLevel.GetComponent <CheckpointManager> ().checkpointMatAlt;
 				nextCheckpoint.GetComponentInChildren<MeshRenderer> ().enabled = true;
 
 
@@ -310,10 +310,10 @@ public class PlayerHandler : MonoBehaviour {
 				
 
 			// SentFinishOnce keeps the finish name and time from being reported more than once.
-			if (col.gameObject.tag == "ParkingSpot" && ALRORIOSingleton<GameManager>.I.canFinishRace == true && SentFinishOnce == false) 
+			if (col.gameObject.tag == "ParkingSpot" && GameManager.I.canFinishRace == true && SentFinishOnce == false) 
 			{
-				ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.SendMessage("UpdatePositionName", "Player",SendMessageOptions.DontRequireReceiver);   
-				ALRORIOSingleton<SimulatorManager>.I.currentActiveLevel.SendMessage("UpdatePositionTime", ALRORIOSingleton<TimeManager>.I.timer,SendMessageOptions.DontRequireReceiver); 
+				SimulatorManager.I.currentActiveLevel.SendMessage("UpdatePositionName", "Player",SendMessageOptions.DontRequireReceiver);   
+				SimulatorManager.I.currentActiveLevel.SendMessage("UpdatePositionTime", TimeManager.I.timer,SendMessageOptions.DontRequireReceiver); 
 
 				SentFinishOnce = true;
 
@@ -322,11 +322,11 @@ public class PlayerHandler : MonoBehaviour {
 
 			// DeadZone applies in every mode and runs before the game-over guard.
 			if (col.gameObject.tag == "DeadZone") {
-				ALRORIOSingleton<GameManager>.I.EndGame ("Fail");
+				GameManager.I.EndGame ("Fail");
 			}
 
 			// Pickups below are ignored once the game is over or not running.
-			if (gameover || ALRORIOSingleton<GameManager>.I.inGame == false)
+			if (gameover || GameManager.I.inGame == false)
 				return;
 			
 			// totalCoins always grows. Score and the GameManager counters change only when
@@ -334,11 +334,11 @@ public class PlayerHandler : MonoBehaviour {
 			bool doCoins = false;
 			bool doRings = false;
 			if (GameObject.Find ("GameManagers") != null) {
-				if (ALRORIOSingleton<GameManager>.I.collectCoinsForWin == true) {
+				if (GameManager.I.collectCoinsForWin == true) {
 					doCoins = true;
 				}
 				
-				if (ALRORIOSingleton<GameManager>.I.passRingsForWin == true) {
+				if (GameManager.I.passRingsForWin == true) {
 					doRings = true;
 				}
 			}
@@ -370,8 +370,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (25);
 				if (doCoins == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (25);
-					ALRORIOSingleton<GameManager>.I.DeductCoins ();
+					GameManager.I.AddScore (25);
+					GameManager.I.DeductCoins ();
 				}
 			}
 			if (col.transform.tag == collectableAttributes.FiftyCoins.ToString ()) {
@@ -383,8 +383,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (50);
 				if (doCoins == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (50);
-					ALRORIOSingleton<GameManager>.I.DeductCoins ();
+					GameManager.I.AddScore (50);
+					GameManager.I.DeductCoins ();
 				}
 			}
 			if (col.transform.tag == collectableAttributes.HundredCoins.ToString ()) {
@@ -396,8 +396,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (100);
 				if (doCoins == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (100);
-					ALRORIOSingleton<GameManager>.I.DeductCoins ();
+					GameManager.I.AddScore (100);
+					GameManager.I.DeductCoins ();
 				}
 			}
 			if (col.transform.tag == collectableAttributes.FiveHundredCoins.ToString ()) {
@@ -409,8 +409,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (500);
 				if (doCoins == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (500);
-					ALRORIOSingleton<GameManager>.I.DeductCoins ();
+					GameManager.I.AddScore (500);
+					GameManager.I.DeductCoins ();
 				}
 				
 			}
@@ -424,8 +424,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (75);
 				if (doRings == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (75);
-					ALRORIOSingleton<GameManager>.I.DeductRings ();
+					GameManager.I.AddScore (75);
+					GameManager.I.DeductRings ();
 				}
 			}
 			
@@ -439,8 +439,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (150);
 				if (doRings == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (150);
-					ALRORIOSingleton<GameManager>.I.DeductRings ();
+					GameManager.I.AddScore (150);
+					GameManager.I.DeductRings ();
 				}
 			}
 			
@@ -453,8 +453,8 @@ public class PlayerHandler : MonoBehaviour {
 				
 				TakenPointsLabel (250);
 				if (doRings == true) {
-					ALRORIOSingleton<GameManager>.I.AddScore (250);
-					ALRORIOSingleton<GameManager>.I.DeductRings ();
+					GameManager.I.AddScore (250);
+					GameManager.I.DeductRings ();
 				}
 			}
 		}
@@ -464,7 +464,7 @@ public class PlayerHandler : MonoBehaviour {
 			MenuHandlerGameplay.Instance.lostPointsLabel.GetComponentInChildren < UnityEngine.UI.Text > ().text = "-5 sec lost!";
 			// Any WaypointCar contact costs 5 s when sendScoreAtFail is set, whatever the impact
 			// speed.
-			ALRORIOSingleton<TimeManager>.I.timeToComplete -= 5;
+			TimeManager.I.timeToComplete -= 5;
 			MenuHandlerGameplay.Instance.lostPointsLabel.SetActive (true);
 			yield return new WaitForSeconds (0.6f);
 			MenuHandlerGameplay.Instance.lostPointsLabel.SetActive (false);
@@ -476,7 +476,7 @@ public class PlayerHandler : MonoBehaviour {
 		// Scene index 0 takes no collision handling.
 		if (Application.loadedLevel > 0)
 		{
-			if (ALRORIOSingleton<GameManager>.I.sendScoreAtFail == true && col.gameObject.tag == "WaypointCar") {
+			if (GameManager.I.sendScoreAtFail == true && col.gameObject.tag == "WaypointCar") {
 				SoundEffects (MenuHandlerGameplay.Instance.crashSFX); 
 				StartCoroutine (ShowLostPoints ());
 			}
@@ -485,7 +485,7 @@ public class PlayerHandler : MonoBehaviour {
 
 			// This compares the squared relative speed, so a maxImpactSpeed of 100 trips at a
 			// relative speed of 10.
-			if (col.relativeVelocity.sqrMagnitude < ALRORIOSingleton<GameManager>.I.maxImpactSpeed)
+			if (col.relativeVelocity.sqrMagnitude < GameManager.I.maxImpactSpeed)
 				return;
 
 			// Floor and border contacts never count as crashes.
@@ -496,30 +496,30 @@ public class PlayerHandler : MonoBehaviour {
 
 				// With explosions on, a hard hit on anything but ColliderSledge ends the game
 				// immediately.
-				if(ALRORIOSingleton<GameManager>.I.useExplosions == true && col.gameObject.name != "ColliderSledge") 
+				if(GameManager.I.useExplosions == true && col.gameObject.name != "ColliderSledge") 
 				{
-					if (col.relativeVelocity.sqrMagnitude > ALRORIOSingleton<GameManager>.I.maxImpactSpeed)
+					if (col.relativeVelocity.sqrMagnitude > GameManager.I.maxImpactSpeed)
 					{
-						Instantiate (ALRORIOSingleton<GameManager>.I.detonationPrefab, ALRORIOSingleton<GameManager>.I.getCurrentPlayerTransformPosition (ALRORIOSingleton<GameManager>.I.playerObject), ALRORIOSingleton<GameManager>.I.getCurrentPlayerTransformRotation (ALRORIOSingleton<GameManager>.I.playerObject));
-						ALRORIOSingleton<GameManager>.I.EndGame ("Fail");
+						Instantiate (GameManager.I.detonationPrefab, GameManager.I.getCurrentPlayerTransformPosition (GameManager.I.playerObject), GameManager.I.getCurrentPlayerTransformRotation (GameManager.I.playerObject));
+						GameManager.I.EndGame ("Fail");
 					}
 				}
 			}
 			
-			if (col.relativeVelocity.sqrMagnitude > ALRORIOSingleton<GameManager>.I.maxImpactSpeed && canBeHit == true) 
+			if (col.relativeVelocity.sqrMagnitude > GameManager.I.maxImpactSpeed && canBeHit == true) 
 			{
 				canBeHit = false;
 				StartCoroutine (resetPlayerHit ());
-				ALRORIOSingleton<GameManager>.I.currentLevelScore -= ALRORIOSingleton<GameManager>.I.impactPenalty;
-				ALRORIOSingleton<SimulatorManager>.I.gameObject.SendMessage ("ShowUIEvent", "Bump!", SendMessageOptions.DontRequireReceiver);
+				GameManager.I.currentLevelScore -= GameManager.I.impactPenalty;
+				SimulatorManager.I.gameObject.SendMessage ("ShowUIEvent", "Bump!", SendMessageOptions.DontRequireReceiver);
 				playerHP.currentHealth -= playerHP.damagePerHit;
 				totalHP = playerHP.currentHealth;
 				// inGame is cleared before EndGame so further hits in the same moment do not end
 				// the game again.
-				if (playerHP.currentHealth <= 0 &&  ALRORIOSingleton<GameManager>.I.inGame == true)
+				if (playerHP.currentHealth <= 0 &&  GameManager.I.inGame == true)
 				{
-					ALRORIOSingleton<GameManager>.I.inGame = false;
-					ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+					GameManager.I.inGame = false;
+					GameManager.I.EndGame("Fail");
 				}
 			}
 		}
@@ -528,7 +528,7 @@ public class PlayerHandler : MonoBehaviour {
 		IEnumerator GameOver(bool won)
 		{
 			gameover = true;
-			ALRORIOSingleton<GameManager>.I.EndGame (won ? "Win" : "Fail");
+			GameManager.I.EndGame (won ? "Win" : "Fail");
 			yield break;
 		}
 

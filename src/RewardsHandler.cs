@@ -26,7 +26,7 @@ public class RewardsHandler : MonoBehaviour
 
 	public void StartRewardVideo()
 	{
-		ALRORIOSingleton<AdManager>.I.ShowRewardedVideo();
+		AdManager.I.ShowRewardedVideo();
 	}
 
 	public void RegisterButton(GameObject button)

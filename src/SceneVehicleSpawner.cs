@@ -59,7 +59,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 	{
 		if(GameObject.Find("GameManagers") != null)
 		{
-			Time.timeScale = ALRORIOSingleton<GameManager>.I.globalTimeScale;
+			Time.timeScale = GameManager.I.globalTimeScale;
 		}	else {
 			Time.timeScale = 1;
 		}
@@ -70,14 +70,14 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 	void Start  () 
 	{		
-		if(ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		if(GameManager.I.overrideMultiplayer)
 		{
 			multiplayerEnabled = false;
 		}
 
-		foreach(GameObject _level in ALRORIOSingleton<SimpleLevelManager>.I.levels)
+		foreach(GameObject _level in SimpleLevelManager.I.levels)
 		{
-			if(_level.name.ToString() == ALRORIOSingleton<SimulatorManager>.I.currentLevelName.ToString())
+			if(_level.name.ToString() == SimulatorManager.I.currentLevelName.ToString())
 			{
 				Debug.Log(_level.name);
 				startingPosition = _level.gameObject.transform.FindChild("Start/StartingPosition").transform;
@@ -94,9 +94,9 @@ public class SceneVehicleSpawner : MonoBehaviour {
 	void Spawn (int carIndex) 
 	{
 		// MP2-MOD
-		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		if(!GameManager.I.overrideMultiplayer)
 		{
-			string myUniqueParticipantId = ALRORIOSingleton<GPGSActions>.I.GetCurrentParticipantId();
+			string myUniqueParticipantId = GPGSActions.I.GetCurrentParticipantId();
 
 			List<GPGMultiplayerParticipant> allParticipants = GPGMultiplayer.getParticipants( false );
 
@@ -134,7 +134,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			}
 		}
 
-		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		if(!GameManager.I.overrideMultiplayer)
 		{
 			if(spawnAtOffset)
 			{
@@ -161,13 +161,13 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			
 		if(GameObject.Find("GameManagers") != null)
 		{
-			ALRORIOSingleton<GameManager>.I.playerObject = playerCar;
-			ALRORIOSingleton<GameManager>.I.lastCheckpointSpawnPoint = startingPosition.transform;
+			GameManager.I.playerObject = playerCar;
+			GameManager.I.lastCheckpointSpawnPoint = startingPosition.transform;
 			
-			if(!ALRORIOSingleton<GameManager>.I.useGearbox)
+			if(!GameManager.I.useGearbox)
 			{
-				ALRORIOSingleton<GearBoxUI>.I.gearboxButton.gameObject.SetActive(false);
-				ALRORIOSingleton<GearBoxUI>.I.gameObject.SetActive(false);
+				GearBoxUI.I.gearboxButton.gameObject.SetActive(false);
+				GearBoxUI.I.gameObject.SetActive(false);
 				playerCar.GetComponent<EVP.VehicleStandardInput>().continuousForwardAndReverse = true;
 			}
 		}
@@ -182,9 +182,9 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			SpawnOtherCarByIndex(carIndexOther);
 		}
 
-		if(ALRORIOSingleton<GameManager>.I.syncStart == true)
+		if(GameManager.I.syncStart == true)
 		{
-			ALRORIOSingleton<GameManager>.I.brakeOnStart = true;
+			GameManager.I.brakeOnStart = true;
 		}
 	}
 
@@ -198,7 +198,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(0.05f);
 
-		if(!ALRORIOSingleton<GameManager>.I.overrideMultiplayer)
+		if(!GameManager.I.overrideMultiplayer)
 		{
 			if(spawnAtOffset)
 			{
@@ -223,6 +223,6 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		mp.otherPlayerCar = otherCar;
 		mp.opController = otherCar.GetComponent<s_Waypoints_MP>();
 
-		ALRORIOSingleton<GameManager>.I.opponentObject = otherCar;
+		GameManager.I.opponentObject = otherCar;
 	}
 }

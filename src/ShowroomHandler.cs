@@ -227,12 +227,12 @@ public class ShowroomHandler : MonoBehaviour
 
 		if(unlockByLevel)
 		{
-			infoLabel.text = "Current unlocked level: "+(unlockedLevelCount+1).ToString()+" / "+ALRORIOSingleton<MenuLevelManager>.I.menuLevels.Length.ToString();
+			infoLabel.text = "Current unlocked level: "+(unlockedLevelCount+1).ToString()+" / "+MenuLevelManager.I.menuLevels.Length.ToString();
 		}
 
 		if(unlockByStars)
 		{
-			infoLabel.text = "Current stars earned: "+MenuHandlerMainMenu.Instance.playerCoins.ToString() + " / " + (ALRORIOSingleton<MenuLevelManager>.I.menuLevels.Length * 3);
+			infoLabel.text = "Current stars earned: "+MenuHandlerMainMenu.Instance.playerCoins.ToString() + " / " + (MenuLevelManager.I.menuLevels.Length * 3);
 		}
 
 		if(unlockByCash)

@@ -17,10 +17,10 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 	private void Update()
 	{
 
-		if(!ALRORIOSingleton<GameManager>.I.inGame)
+		if(!GameManager.I.inGame)
 			return;
 
-		if(!ALRORIOSingleton<GameManager>.I.brakeOnStart) {
+		if(!GameManager.I.brakeOnStart) {
 			float display = timer;
 
 			if(marker == -1)
@@ -33,7 +33,7 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 
 			if(Mathf.FloorToInt(left) <= 0 && timeToComplete > 0) {
 				left = 0;
-				ALRORIOSingleton<GameManager>.I.EndGame("Fail");
+				GameManager.I.EndGame("Fail");
 				gameObject.SetActive(false);
 			}
 
@@ -50,7 +50,7 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 	{
 		float display = 0;
 
-		if(!ALRORIOSingleton<GameManager>.I.brakeOnStart) {
+		if(!GameManager.I.brakeOnStart) {
 
 			if(timeToComplete > 0) {
 				display = left;
