@@ -4,6 +4,6 @@ public class AnalyticsUI : MonoBehaviour
 {
     void Start ()
     {
-        AnalyticsManager.I.OnMenuEnable(gameObject.name.ToString());
+        AnalyticsManager.I.OnMenuEnable(gameObject.name);
     }
 }

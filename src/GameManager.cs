@@ -219,8 +219,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	{
 		totalCoinObjects--;
 
-		int _deductCoin = 0;
-		_deductCoin = totalCoinObjectsInLevel - totalCoinObjects;
+		int _deductCoin = totalCoinObjectsInLevel - totalCoinObjects;
 
 		MenuHandlerGameplay.Instance.coinsNumberLabel.text = _deductCoin + " / " + totalCoinObjectsInLevel.ToString();
 
@@ -235,8 +234,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 	{
 		totalRingObjects--;
 
-		int _deductRing = 0;
-		_deductRing = totalRingObjectsInLevel - totalRingObjects;
+		int _deductRing = totalRingObjectsInLevel - totalRingObjects;
 
 		MenuHandlerGameplay.Instance.ringsNumberLabel.text = _deductRing + " / " + totalRingObjectsInLevel.ToString();
 
@@ -433,7 +431,7 @@ public class GameManager : ALRORIOSingleton<GameManager>
 
 				int bestCurrentScore = 0;
 				if(SimulatorManager.I.GetComponent<ComboManager>().comboDamages.Length > 0) {
-					bestCurrentScore = Mathf.FloorToInt(SimulatorManager.I.GetComponent<ComboManager>().comboDamages.Max<float>());
+					bestCurrentScore = Mathf.FloorToInt(SimulatorManager.I.GetComponent<ComboManager>().comboDamages.Max());
 				}
 
 				int bestPrevScore = PlayerPrefs.GetInt(VehicleList.Instance.getPrefsPrefix() + "_bestComboScore");
@@ -459,8 +457,6 @@ public class GameManager : ALRORIOSingleton<GameManager>
 				int newTotalGameScore = totalGameScore + SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore;
 
 				PlayerPrefs.SetInt(VehicleList.Instance.getPrefsPrefix() + "PlayerCoins", newTotalGameScore);
-
-				int deadOpponents = SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().deadOpponentCount;
 
 				GPGSActions.I.SubmitScoreForLeaderboard(SimulatorManager.I.currentActiveLevel.GetComponent<LevelScore>().leaderboardID, SimulatorManager.I.gameObject.GetComponent<ArenaEndlessManager>().roundScore);
 			}

@@ -323,8 +323,6 @@ public class MenuHandlerMainMenu : MonoBehaviour {
     public void StartScene()
     {
 
-        string selectedLevelNameString = PlayerPrefs.GetString(VehicleList.Instance.getPrefsPrefix() + "SceneIndex");
-
         StartCoroutine(startSceneDelayed("GameSceneSP_Speed"));
 
     }
@@ -431,8 +429,8 @@ public class MenuHandlerMainMenu : MonoBehaviour {
     {
         selectedLevel = MPLevelManager.I.mpLevels[levelIndex];
 
-        selectedLevelTitle.text = "LEVEL: " + selectedLevel.gameObject.name.ToString();
-        playerStatsHeader.text = "PLAYER STATS: " + selectedLevel.gameObject.name.ToString();
+        selectedLevelTitle.text = "LEVEL: " + selectedLevel.gameObject.name;
+        playerStatsHeader.text = "PLAYER STATS: " + selectedLevel.gameObject.name;
         MPLevelManager.I.selectedLevelIndex = levelIndex;
     }
 

@@ -12,7 +12,7 @@ public class MenuHeliInfo : ALRORIOSingleton<MenuHeliInfo>
 
 		string _hp = (_plHealth.currentHealth / _plHealth.damagePerHit).ToString("N0");
 
-		string _vehicleName = _obj.gameObject.name.ToString();
+		string _vehicleName = _obj.gameObject.name;
 		_vehicleName = _vehicleName.Replace("(Clone)", string.Empty);
 		gameObject.GetComponent<Text>().text = _vehicleName + "\n\rHull Armor: " + _hp;
 	}
@@ -25,7 +25,7 @@ public class MenuHeliInfo : ALRORIOSingleton<MenuHeliInfo>
 
 		string _hp = (_plHealth.currentHealth / _plHealth.damagePerHit).ToString("N0");
 
-		string _vehicleName = _obj.gameObject.name.ToString();
+		string _vehicleName = _obj.gameObject.name;
 		_vehicleName = _vehicleName.Replace("(Clone)", string.Empty);
 		gameObject.GetComponent<Text>().text = _vehicleName + "\n\rHull Armor: " + _hp;
 	}

@@ -572,7 +572,7 @@ public class PlayerHandler : MonoBehaviour {
 
 	void TakenPointsLabel(int points)
 	{
-		GameObject pointsLabel = Instantiate (takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity) as GameObject; 
+		GameObject pointsLabel = Instantiate (takenPointsLabel, MenuHandlerGameplay.Instance.gameplayCanvas.transform.position, Quaternion.identity); 
 		// Parented to the gameplay canvas so the label renders in the UI.
 		pointsLabel.transform.SetParent(MenuHandlerGameplay.Instance.gameplayCanvas.transform);
 		pointsLabel.GetComponentInChildren < UnityEngine.UI.Text > ().text =  "+" + points.ToString ();

@@ -77,7 +77,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 		foreach(GameObject _level in SimpleLevelManager.I.levels)
 		{
-			if(_level.name.ToString() == SimulatorManager.I.currentLevelName.ToString())
+			if(_level.name == SimulatorManager.I.currentLevelName)
 			{
 				Debug.Log(_level.name);
 				startingPosition = _level.gameObject.transform.FindChild("Start/StartingPosition").transform;
@@ -104,12 +104,9 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 			int mySpawnID = 0;
 
-			int j = 0;
-
 			foreach( GPGMultiplayerParticipant participant in allParticipants )
 			{
-				playerIdList.Add(participant.participantId.ToString());
-				j++;
+				playerIdList.Add(participant.participantId);
 			}
 
 			playerIdList.Sort();
@@ -118,7 +115,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 			foreach(string _sortedUniqueId in playerIdList)
 			{
-				if(_sortedUniqueId.ToString() == myUniqueParticipantId.ToString())
+				if(_sortedUniqueId == myUniqueParticipantId)
 				{
 					mySpawnID = _sortedIteration;
 				}
@@ -154,7 +151,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			}
 		}
 
-		playerCar = (GameObject)Instantiate(playerCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
+		playerCar = Instantiate(playerCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
 
 		cameraObject.target = GameObject.FindGameObjectWithTag("CamTargetCOM").transform;
 		cameraObject.targetFixedPosition = GameObject.FindGameObjectWithTag("FPView").transform;
@@ -219,7 +216,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		}
 
 		// MP2-MOD-CHANGE
-		otherCar = (GameObject)Instantiate(otherCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
+		otherCar = Instantiate(otherCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
 		mp.otherPlayerCar = otherCar;
 		mp.opController = otherCar.GetComponent<s_Waypoints_MP>();
 

@@ -58,12 +58,12 @@ public class Showroom : MonoBehaviour
 
 		currentCar = GameObject.FindGameObjectWithTag("DummyCar");
 
-		if((bool)currentCar)
+		if(currentCar)
 		{
 			Destroy(currentCar);
 		}
 					
-		currentCar = (GameObject)Instantiate(playerCars[carIndex], spawnTransform.position, spawnTransform.rotation);
+		currentCar = Instantiate(playerCars[carIndex], spawnTransform.position, spawnTransform.rotation);
 		currentCar.AddComponent<ShowroomRotate>();
 	}
 

@@ -268,7 +268,7 @@ public class ShowroomHandler : MonoBehaviour
 
 				int displayedMinutes = Mathf.FloorToInt(float.Parse(vehiclePrices[carIndex].ToString()) / 60);
 				int displayedSeconds = Mathf.FloorToInt(float.Parse(vehiclePrices[carIndex].ToString()) - displayedMinutes * 60);
-				notEnoughCoins.GetComponentInChildren<Text>().text = "Reach "+string.Format(format,displayedMinutes, displayedSeconds).ToString()+" in Time Trial to unlock.";
+				notEnoughCoins.GetComponentInChildren<Text>().text = "Reach "+string.Format(format,displayedMinutes, displayedSeconds)+" in Time Trial to unlock.";
 			}
 
 			if(unlockByStars)

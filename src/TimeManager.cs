@@ -61,7 +61,6 @@ public class TimeManager : ALRORIOSingleton<TimeManager>
 
 			minutes = Mathf.FloorToInt(display / 60f);
 			seconds = Mathf.FloorToInt(display - minutes * 60f);
-			float ms = timer - Mathf.Floor(timer);
 		}
 
 		return display.ToString("F2");

@@ -29,7 +29,7 @@ public class TopPlayerData : MonoBehaviour
         List<string> scoreList = new List<string>();
         foreach (var s in scores)
         {
-            scoreList.Add(s.formattedScore.ToString());
+            scoreList.Add(s.formattedScore);
         }
 
         var signedIn = Prime31.PlayGameServices.isSignedIn();

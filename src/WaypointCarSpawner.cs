@@ -20,7 +20,7 @@ public class WaypointCarSpawner : MonoBehaviour
 
         int rand = UnityEngine.Random.Range(0, waypointCars.Length);
 
-        var wpCar = (GameObject)Instantiate(waypointCars[rand], spawnPoint.transform.position, spawnPoint.transform.rotation);
+        var wpCar = Instantiate(waypointCars[rand], spawnPoint.transform.position, spawnPoint.transform.rotation);
         wpCar.GetComponent<s_Waypoints>().speedLimit = maxSpeed;
         wpCar.GetComponent<s_Waypoints>().destroyAtEnd = true;
 
