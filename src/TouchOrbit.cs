@@ -21,7 +21,7 @@ public partial class TouchOrbit : MonoBehaviour {
     public virtual void Start() {
         var angles = transform.eulerAngles;
         // An object tagged "Player" must exist when Start runs.
-        target = global::UnityEngine.GameObject.FindGameObjectWithTag("Player").transform;
+        target = GameObject.FindGameObjectWithTag("Player").transform;
         // Yaw comes from the Y euler angle and pitch from X, so the first frame keeps the starting
         // view.
         x = angles.y;
@@ -34,7 +34,7 @@ public partial class TouchOrbit : MonoBehaviour {
         if (target && cam) {
             if (Input.touchCount == 1) {
                 var phase = Input.GetTouch(0).phase;
-                if (phase == UnityEngine.TouchPhase.Moved) {
+                if (phase == TouchPhase.Moved) {
                     this.touch = Input.GetTouch(0);
                     // A 10-pixel horizontal drag turns the view 10*250*0.02 = 50 degrees.
                     this.x += this.touch.deltaPosition.x * this.xSpeed * 0.02f;
@@ -44,28 +44,28 @@ public partial class TouchOrbit : MonoBehaviour {
             if (Input.touchCount > 1) {
                 var phase0 = Input.GetTouch(0).phase;
                 var phase1 = Input.GetTouch(1).phase;
-                if (phase0 == UnityEngine.TouchPhase.Moved || phase1 == UnityEngine.TouchPhase.Moved) {
+                if (phase0 == TouchPhase.Moved || phase1 == TouchPhase.Moved) {
                     var touch0 = Input.GetTouch(0);
                     var touch1 = Input.GetTouch(1);
-                    this.curDist = UnityEngine.Vector2.Distance(touch0.position, touch1.position);
+                    this.curDist = Vector2.Distance(touch0.position, touch1.position);
                     // Spreading the fingers apart compared with the last frame adds to the
                     // distance.
                     if (this.curDist > this.lastDist) {
-                        this.distance += (UnityEngine.Vector2.Distance(touch0.deltaPosition, touch1.deltaPosition) * this.pinchSpeed / 10);
+                        this.distance += (Vector2.Distance(touch0.deltaPosition, touch1.deltaPosition) * this.pinchSpeed / 10);
                     } else {
-                        this.distance -= (UnityEngine.Vector2.Distance(touch0.deltaPosition, touch1.deltaPosition) * this.pinchSpeed / 10);
+                        this.distance -= (Vector2.Distance(touch0.deltaPosition, touch1.deltaPosition) * this.pinchSpeed / 10);
                     }
-                    this.distance = UnityEngine.Mathf.Max(this.distance, this.minDistance);
+                    this.distance = Mathf.Max(this.distance, this.minDistance);
                     this.lastDist = this.curDist;
                 }
             }
             this.y = TouchOrbit.ClampAngle(this.y, this.yMinLimit, this.yMaxLimit);
-            var rotation = UnityEngine.Quaternion.Euler(this.y, this.x, 0);
-            var negDistance = new UnityEngine.Vector3(0.0f, 0.0f, -this.distance);
+            var rotation = Quaternion.Euler(this.y, this.x, 0);
+            var negDistance = new Vector3(0.0f, 0.0f, -this.distance);
             var position = (rotation * negDistance + target.position);
             // Moves a fraction cameraSpeed*deltaTime of the remaining gap each frame, so the
             // camera trails the target while rotation snaps at once.
-            transform.position = UnityEngine.Vector3.Lerp(transform.position, position, this.cameraSpeed * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, position, this.cameraSpeed * Time.deltaTime);
             transform.rotation = rotation;
         }
     }
@@ -80,7 +80,7 @@ public partial class TouchOrbit : MonoBehaviour {
         if (angle > 360) {
             angle -= 360;
         }
-        return global::UnityEngine.Mathf.Clamp(angle, min, max);
+        return Mathf.Clamp(angle, min, max);
     }
     public virtual void Main() {
     }

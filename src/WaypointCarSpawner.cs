@@ -18,7 +18,7 @@ public class WaypointCarSpawner : MonoBehaviour
         if (!GameManager.I.inGame)
             return;
 
-        int rand = UnityEngine.Random.Range(0, waypointCars.Length);
+        int rand = Random.Range(0, waypointCars.Length);
 
         var wpCar = Instantiate(waypointCars[rand], spawnPoint.transform.position, spawnPoint.transform.rotation);
         wpCar.GetComponent<s_Waypoints>().speedLimit = maxSpeed;
