@@ -93,7 +93,6 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 	void Spawn (int carIndex) 
 	{
-		// MP2-MOD
 		if(!GameManager.I.overrideMultiplayer)
 		{
 			string myUniqueParticipantId = GPGSActions.I.GetCurrentParticipantId();
@@ -171,11 +170,9 @@ public class SceneVehicleSpawner : MonoBehaviour {
 
 		if(multiplayerEnabled == true)
 		{
-			// MP2-MOD-CHANGE
 			int randomCarType = Random.Range(0,otherCars.Length * 9);
 			int carIndexOther = Mathf.FloorToInt(randomCarType/9);
 
-			// MP2-MOD-ADD
 			SpawnOtherCarByIndex(carIndexOther);
 		}
 
@@ -185,7 +182,6 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		}
 	}
 
-	// MP2-MOD-ADD
 	public void SpawnOtherCarByIndex(int carIndex)
 	{
 		StartCoroutine(SpawnOtherCarDelayed(carIndex));
@@ -215,7 +211,6 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			}
 		}
 
-		// MP2-MOD-CHANGE
 		otherCar = Instantiate(otherCars[carIndex], startingPosition.transform.position, startingPosition.transform.rotation);
 		mp.otherPlayerCar = otherCar;
 		mp.opController = otherCar.GetComponent<s_Waypoints_MP>();
