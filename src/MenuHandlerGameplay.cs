@@ -291,10 +291,10 @@ public class MenuHandlerGameplay : MonoBehaviour {
     {
         AdManager.I.HideBanner();
 
-        StartCoroutine(RestartSceneNoAd());
+        StartCoroutine(RestartSceneDelayed());
     }
 
-    IEnumerator RestartSceneNoAd()
+    IEnumerator RestartSceneDelayed()
     {
         AdManager.I.DisplayInterstitial();
         yield return new WaitForSeconds(1f);
@@ -305,10 +305,10 @@ public class MenuHandlerGameplay : MonoBehaviour {
     {
         AdManager.I.HideBanner();
 
-        StartCoroutine(MainMenuNoAd());
+        StartCoroutine(MainMenuDelayed());
     }
 
-    IEnumerator MainMenuNoAd()
+    IEnumerator MainMenuDelayed()
     {
         AdManager.I.DisplayInterstitial();
         yield return new WaitForSeconds(1f);
